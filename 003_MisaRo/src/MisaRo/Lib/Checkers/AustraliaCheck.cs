@@ -1,0 +1,98 @@
+using MisaRo.Lib.Classes;
+using System.Text.RegularExpressions;
+
+namespace MisaRo.Lib.Checkers
+{
+    /// <summary>
+    /// Australia accepts an 8 or 9 digit TFN or an 11 digit ABN; only the ABN gets the modulus
+    /// check.
+    /// </summary>
+    public class AustraliaCheck : Check, ICheck
+    {
+        private const string PatternTfn = @"^(\d{8}|\d{9})$";
+        private const string PatternAbn = @"^\d{11}$";
+
+        public Result Validate(string tin)
+        {
+            var rez = new Result { AlgorithmSource = "http://www.oecd.org/tax/automatic-exchange/crs-implementation-and-assistance/tax-identification-numbers/Australia-TIN.pdf" };
+            var validTin = RemoveChars(tin, " !\"#$%&'()*+,-./:;<=>?@[\\]^_`{|}~¦№¤");
+
+            /* ######################## Validation TIN  ############################ */
+            if (validTin.Length != 8 && validTin.Length != 9 && validTin.Length != 11)
+            {
+                rez.Status = Result.StatusCode.INVALID_LENGTH;
+                return rez;
+            }
+
+            rez.Steps++;
+
+            /* ################# Validation structure of TIN  ###################### */
+
+            if (!IsFollowStructure(tin, validTin, rez))
+            {
+                rez.Status = Result.StatusCode.INVALID_PATTERN;
+                return rez;
+            }
+
+            // Only ABNs, which are tagged as type "1", reach the checksum; TFNs stop after the
+            // structure check.
+            if (rez.TaxPayerType == "1")
+            {
+                /* #################### Validation sintax of TIN  ###################### */
+
+                rez.Steps++;
+
+                if (!IsFollowSyntax(validTin, rez))
+                {
+                    rez.Status = Result.StatusCode.INVALID_SYNTAX;
+                    return rez;
+                }
+            }
+
+            rez.Status = Result.StatusCode.VALID;
+            return rez;
+        }
+
+        /// <summary>
+        /// Modul 89 verification
+        /// </summary>
+        /// <param name="tinClear"></param>
+        /// <param name="rez"></param>
+        /// <returns></returns>
+        private bool IsFollowSyntax(string tinClear, Result rez)
+        {
+            const int modul = 89;
+            int tinSum = int.Parse(tinClear.Substring(2));
+
+            var tinMod = tinSum % modul;
+            var checkSum = int.Parse(tinClear.Substring(0, 2));
+            return checkSum == tinMod;
+        }
+
+        private bool IsFollowStructure(string tin, string tinClear, Result rez)
+        {
+            var result = false;
+            var len = tinClear.Length;
+
+            switch (len)
+            {
+                case 11:
+                    result = Regex.IsMatch(tinClear, PatternAbn);
+
+                    if (result)
+                    {
+                        rez.TaxPayerType = "1";
+                    }
+                    break;
+
+                // TFNs pass on digits alone and get no taxpayer type.
+                case 8:
+                case 9:
+                    result = Regex.IsMatch(tinClear, PatternTfn);
+                    break;
+            }
+
+            return result;
+        }
+    }
+}
