@@ -16,8 +16,8 @@ namespace MisaRo.Lib.Checkers
         private const string PatternEnti = @"^(CZ)?\d{8}$";
 
         /// <summary>
-        /// These fields are filled by IsFollowCzechPatternIndi and read right after it, so an
-        /// instance keeps them between calls and IsFemale is never reset to false.
+        /// These fields are filled by IsFollowCzechPatternIndi and read right after it; IsFemale is
+        /// reset there, since one instance serves every call.
         /// </summary>
         private bool IsFemale;
         private DateTime Borndate;
@@ -85,6 +85,7 @@ namespace MisaRo.Lib.Checkers
         private bool IsFollowCzechPatternIndi(string tin)
         {
             bool validApbd = true;
+            IsFemale = false;
             bool isValidRegEx = IsFollowPattern(tin, PatternIndi);
             if (!isValidRegEx) return isValidRegEx;
 
