@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -82,23 +81,6 @@ namespace MisaRo.Lib.Checkers
         public DateTime ParseForDate(string str, string format)
         {
             return DateTime.ParseExact(str, format, CultureInfo.InvariantCulture);
-        }
-
-        /// <summary>
-        /// Returns the digits at odd 1-based positions when isEven is true, and at even positions
-        /// when it is false.
-        /// </summary>
-        public int[] OddOrEven(string str, bool isEven)
-        {
-            List<int> digits = new List<int>();
-            for (int i = 1; i <= str.Length; i++)
-            {
-                if ((i % 2 == 1) == isEven)
-                {
-                    digits.Add(int.Parse(str[i - 1].ToString()));
-                }
-            }
-            return digits.ToArray();
         }
     }
 }
