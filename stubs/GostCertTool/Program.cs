@@ -44,6 +44,7 @@ namespace GostCertTool
                 new ECNamedDomainParameters(curve, ECGost3410NamedCurves.GetByOid(curve)), curve,
                 RosstandartObjectIdentifiers.id_tc26_gost_3411_12_256, null), random));
             AsymmetricCipherKeyPair keyPair = generator.GenerateKeyPair();
+            SubjectPublicKeyInfo publicKeyInfo = GostCertificateExtensions.CreatePublicKeyInfo((ECPublicKeyParameters)keyPair.Public);
 
             X509V3CertificateGenerator certificateGenerator = new X509V3CertificateGenerator();
             X509Name subject = new X509Name("CN=" + name);
@@ -54,12 +55,12 @@ namespace GostCertTool
             certificateGenerator.SetSubjectDN(subject);
             certificateGenerator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
             certificateGenerator.SetNotAfter(DateTime.UtcNow.AddYears(2));
-            certificateGenerator.SetPublicKey(keyPair.Public);
+            certificateGenerator.SetSubjectPublicKeyInfo(publicKeyInfo);
             certificateGenerator.AddExtension(X509Extensions.KeyUsage, true, new KeyUsage(KeyUsage.DigitalSignature |
                 KeyUsage.NonRepudiation | KeyUsage.KeyEncipherment | KeyUsage.KeyAgreement));
             // Mono's store names a certificate file by this identifier (its thumbprint path fails on a GOST signature).
             certificateGenerator.AddExtension(X509Extensions.SubjectKeyIdentifier, false,
-                X509ExtensionUtilities.CreateSubjectKeyIdentifier(keyPair.Public));
+                X509ExtensionUtilities.CreateSubjectKeyIdentifier(publicKeyInfo));
             Org.BouncyCastle.X509.X509Certificate certificate = certificateGenerator.Generate(
                 new Asn1SignatureFactory("GOST3411-2012-256WITHECGOST3410-2012-256", keyPair.Private, random));
 

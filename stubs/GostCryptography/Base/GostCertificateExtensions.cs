@@ -6,11 +6,15 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using Org.BouncyCastle.Asn1;
+using Org.BouncyCastle.Asn1.CryptoPro;
+using Org.BouncyCastle.Asn1.Rosstandart;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.OpenSsl;
 using Org.BouncyCastle.Security;
+using Org.BouncyCastle.Utilities;
 
 namespace GostCryptography.Base
 {
@@ -33,7 +37,7 @@ namespace GostCryptography.Base
         /// <summary>
         /// The key file of a certificate in the key folder.
         /// </summary>
-        public static string GetKeyFileName(X509Certificate2 certificate)
+        internal static string GetKeyFileName(X509Certificate2 certificate)
         {
             return Path.Combine(KeyFolder, certificate.Thumbprint.ToUpperInvariant() + ".key");
         }
@@ -73,6 +77,25 @@ namespace GostCryptography.Base
                 }
                 return new GostAsymmetricAlgorithm(key, gostKey);
             }
+        }
+
+        /// <summary>
+        /// SubjectPublicKeyInfo of a GOST R 34.10-2012 key (RFC 4491 layout: X and Y little-endian in an OCTET STRING).
+        /// </summary>
+        internal static SubjectPublicKeyInfo CreatePublicKeyInfo(ECPublicKeyParameters key)
+        {
+            ECGost3410Parameters parameters = (ECGost3410Parameters)key.Parameters;
+            bool is512 = parameters.N.BitLength > 256;
+            int size = is512 ? 64 : 32;
+            byte[] point = new byte[size * 2];
+            BigIntegers.AsUnsignedByteArray(key.Q.Normalize().AffineXCoord.ToBigInteger(), point, 0, size);
+            BigIntegers.AsUnsignedByteArray(key.Q.Normalize().AffineYCoord.ToBigInteger(), point, size, size);
+            Array.Reverse(point, 0, size);
+            Array.Reverse(point, size, size);
+            return new SubjectPublicKeyInfo(
+                new AlgorithmIdentifier(is512 ? RosstandartObjectIdentifiers.id_tc26_gost_3410_12_512 : RosstandartObjectIdentifiers.id_tc26_gost_3410_12_256,
+                    new Gost3410PublicKeyAlgParameters(parameters.PublicKeyParamSet, parameters.DigestParamSet)),
+                new DerOctetString(point));
         }
 
         private static ECPublicKeyParameters GetGostPublicKey(X509Certificate2 certificate)

@@ -17,9 +17,7 @@ using Org.BouncyCastle.Crypto.Digests;
 using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Crypto.Macs;
 using Org.BouncyCastle.Crypto.Parameters;
-using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
-using Org.BouncyCastle.X509;
 
 namespace GostCryptography.Xml
 {
@@ -64,6 +62,25 @@ namespace GostCryptography.Xml
         }
 
         /// <summary>
+        /// Puts the decrypted element in place of the EncryptedData element, keeping its namespace declarations as
+        /// they were (decrypted content that is not one element goes through EncryptedXml's own ReplaceData).
+        /// </summary>
+        public new void ReplaceData(XmlElement inputElement, byte[] decryptedData)
+        {
+            XmlDocument data = new XmlDocument { PreserveWhitespace = true };
+            try
+            {
+                data.LoadXml(Encoding.UTF8.GetString(decryptedData));
+            }
+            catch (XmlException)
+            {
+                base.ReplaceData(inputElement, decryptedData);
+                return;
+            }
+            inputElement.ParentNode.ReplaceChild(inputElement.OwnerDocument.ImportNode(data.DocumentElement, true), inputElement);
+        }
+
+        /// <summary>
         /// Wraps the session key for the holder of the public key.
         /// </summary>
         public static byte[] EncryptKey(Gost_28147_89_SymmetricAlgorithm sessionKey, GostAsymmetricAlgorithm publicKey)
@@ -78,7 +95,7 @@ namespace GostCryptography.Xml
             byte[] cek = sessionKey.Key;
             DerSequence transportParameters = new DerSequence(
                 CryptoProObjectIdentifiers.ID_Gost28147_89_CryptoPro_A_ParamSet,
-                new DerTaggedObject(false, 0, SubjectPublicKeyInfoFactory.CreateSubjectPublicKeyInfo(ephemeral.Public)),
+                new DerTaggedObject(false, 0, GostCertificateExtensions.CreatePublicKeyInfo((ECPublicKeyParameters)ephemeral.Public)),
                 new DerOctetString(ukm));
             return new DerSequence(
                 new DerSequence(new DerOctetString(Gost_28147_89_SymmetricAlgorithm.Ecb(kek, cek, true)), new DerOctetString(Mac(kek, ukm, cek))),
@@ -121,7 +138,9 @@ namespace GostCryptography.Xml
         private static byte[] Mac(byte[] kek, byte[] ukm, byte[] cek)
         {
             Gost28147Mac mac = new Gost28147Mac();
-            mac.Init(new ParametersWithIV(new ParametersWithSBox(new KeyParameter(kek), Gost_28147_89_SymmetricAlgorithm.SBox), ukm));
+            // The S-box and the UKM as IV can only be given to Gost28147Mac one after the other.
+            mac.Init(new ParametersWithSBox(null, Gost_28147_89_SymmetricAlgorithm.SBox));
+            mac.Init(new ParametersWithIV(new KeyParameter(kek), ukm));
             mac.BlockUpdate(cek, 0, cek.Length);
             byte[] result = new byte[mac.GetMacSize()];
             mac.DoFinal(result, 0);
