@@ -48,9 +48,10 @@ namespace GostCertTool
 
             X509V3CertificateGenerator certificateGenerator = new X509V3CertificateGenerator();
             X509Name subject = new X509Name("CN=" + name);
+            // A random serial keeps 16 bytes and its top bit clear, so its hex string is the same everywhere.
             certificateGenerator.SetSerialNumber(serial != null
                 ? new BigInteger(serial.Replace(" ", string.Empty), 16)
-                : new BigInteger(1, SecureRandom.GetNextBytes(random, 16)));
+                : new BigInteger(1, SecureRandom.GetNextBytes(random, 16)).ClearBit(127).SetBit(120));
             certificateGenerator.SetIssuerDN(subject);
             certificateGenerator.SetSubjectDN(subject);
             certificateGenerator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
