@@ -25,10 +25,10 @@ namespace CytaBex.Tests
             var work = Path.Combine(Path.GetTempPath(), "cytabex-run-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(work);
             var resFile = Path.Combine(work, "res.xml");
-            var sb = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?><root><head/><body><params>");
+            var sb = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?><root><head/><body>");
             for (int i = 0; i < nameValues.Length; i += 2)
                 sb.AppendFormat("<{0}>{1}</{0}>", nameValues[i], SecurityElement.Escape(nameValues[i + 1]));
-            sb.AppendFormat("<res_file>{0}</res_file></params></body></root>", SecurityElement.Escape(resFile));
+            sb.AppendFormat("<res_file>{0}</res_file></body></root>", SecurityElement.Escape(resFile));
             var paramFile = Path.Combine(work, "params.xml");
             File.WriteAllText(paramFile, sb.ToString());
             var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CytaBex.exe");

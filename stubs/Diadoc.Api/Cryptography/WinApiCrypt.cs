@@ -2,9 +2,12 @@
 // Not the maker's code.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
 
 namespace Diadoc.Api.Cryptography
 {
@@ -16,7 +19,12 @@ namespace Diadoc.Api.Cryptography
             try
             {
                 store.Open(OpenFlags.ReadOnly | OpenFlags.OpenExistingOnly);
-                return store.Certificates;
+                var certs = new X509Certificate2Collection();
+                foreach (X509Certificate2 cert in store.Certificates)
+                {
+                    certs.Add(cert.HasPrivateKey ? cert : WithPersistedKey(cert, useLocalSystemStorage));
+                }
+                return certs;
             }
             catch (CryptographicException)
             {
@@ -26,6 +34,66 @@ namespace Diadoc.Api.Cryptography
             {
                 store.Close();
             }
+        }
+
+        /// <summary>
+        /// Mono's store gives its certificates without the private key that it keeps in its key pair store
+        /// (~/.config/.mono/keypairs, container named by the hash of the certificate's signed part). The key is
+        /// read from there and joined to the certificate through an in-memory PKCS#12.
+        /// </summary>
+        private static X509Certificate2 WithPersistedKey(X509Certificate2 cert, bool useLocalSystemStorage)
+        {
+            try
+            {
+                byte[] raw = cert.RawData;
+                int pos = 1;
+                DerLength(raw, ref pos);
+                int start = pos++;
+                int length = DerLength(raw, ref pos);
+                string hashName;
+                switch (cert.SignatureAlgorithm.Value)
+                {
+                    case "1.2.840.113549.1.1.5": hashName = "SHA1"; break;
+                    case "1.2.840.113549.1.1.11": hashName = "SHA256"; break;
+                    case "1.2.840.113549.1.1.12": hashName = "SHA384"; break;
+                    case "1.2.840.113549.1.1.13": hashName = "SHA512"; break;
+                    default: return cert;
+                }
+                byte[] hash = HashAlgorithm.Create(hashName).ComputeHash(raw, start, pos - start + length);
+                var csp = new CspParameters { KeyContainerName = BitConverter.ToString(hash).Replace("-", ""), Flags = CspProviderFlags.UseExistingKey };
+                if (useLocalSystemStorage)
+                {
+                    csp.Flags |= CspProviderFlags.UseMachineKeyStore;
+                }
+                var rsa = new RSACryptoServiceProvider(csp);
+                var pfx = new Pkcs12StoreBuilder().SetCertAlgorithm(Org.BouncyCastle.Asn1.Pkcs.PkcsObjectIdentifiers.PbeWithShaAnd3KeyTripleDesCbc).Build();
+                pfx.SetKeyEntry("key", new AsymmetricKeyEntry(DotNetUtilities.GetRsaKeyPair(rsa).Private),
+                    new[] { new X509CertificateEntry(DotNetUtilities.FromX509Certificate(cert)) });
+                using (var ms = new MemoryStream())
+                {
+                    pfx.Save(ms, "key".ToCharArray(), new SecureRandom());
+                    return new X509Certificate2(ms.ToArray(), "key");
+                }
+            }
+            catch (CryptographicException)
+            {
+                return cert;
+            }
+        }
+
+        private static int DerLength(byte[] der, ref int pos)
+        {
+            int length = der[pos++];
+            if (length < 0x80)
+            {
+                return length;
+            }
+            int n = length & 0x7F;
+            for (length = 0; n > 0; n--)
+            {
+                length = (length << 8) | der[pos++];
+            }
+            return length;
         }
 
         /// <summary>Certificates of the personal store (My) of the current user or of the local machine.</summary>

@@ -1,0 +1,17 @@
+#!/usr/bin/env bash
+# Test certificate for certificate sign-in to the Diadoc stand-in (stubs/Diadoc.Api): an RSA certificate with its
+# private key in Mono's personal store (CurrentUser My), for the seeded user "Иванов Иван Иванович" of ООО "Ромашка"
+# (INN 7701234567). Does nothing when the store already holds it.
+set -euo pipefail
+subject="/CN=Иванов Иван Иванович/INN=7701234567/O=ООО Ромашка"
+if ! certmgr -list -c My 2>/dev/null | grep -q "CN=Иванов Иван Иванович"; then
+    dir=$(mktemp -d)
+    trap 'rm -rf "$dir"' EXIT
+    openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -utf8 -subj "$subject" \
+        -keyout "$dir/key.pem" -out "$dir/cert.pem" 2>/dev/null
+    # Mono reads PKCS#12 with 3DES/SHA1, not OpenSSL 3's default AES.
+    openssl pkcs12 -export -inkey "$dir/key.pem" -in "$dir/cert.pem" -out "$dir/cert.pfx" -passout pass:test \
+        -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1
+    certmgr -add -c -p test My "$dir/cert.pfx" >/dev/null
+    openssl x509 -in "$dir/cert.pem" -noout -fingerprint -sha1
+fi
