@@ -174,7 +174,7 @@ namespace CytaBex
                         ",Сообщение :\r\n{1}\r\n" +
                         ",Стек :\r\n{2}" +
                         "</ERROR>",
-                        e.Source, e.Message, e.StackTrace);
+                        e.Source, e.Message, e.StackTrace.Replace('<', '[').Replace('>', ']'));
                 }
                 else
                 {
@@ -183,7 +183,8 @@ namespace CytaBex
                         "</ERROR>", e.Message, e.InnerException.Message);
                 }
                 // Every '&' becomes '-' so that an exception text holding an ampersand can still
-                // be parsed by LoadXml. Other XML characters such as '<' in a message would still
+                // be parsed by LoadXml; '<' and '>' of the stack (Mono names a frame's module <mvid>) became
+                // '[' and ']'. Other XML characters such as '<' in a message would still
                 // make LoadXml throw.
                 s = s.Replace("&", "-");
                 result.LoadXml(s);
