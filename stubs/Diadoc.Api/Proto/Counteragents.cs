@@ -27,7 +27,7 @@ namespace Diadoc.Api.Proto
     public class CounteragentList
     {
         public int TotalCount { get; set; }
-        public List<Counteragent> Counteragents = new List<Counteragent>();
+        internal List<Counteragent> Counteragents = new List<Counteragent>();
 
         public ReadonlyList CounteragentsList
         {
@@ -43,7 +43,7 @@ namespace Diadoc.Api.Proto
 
     public class OrganizationWithCounteragentStatusList
     {
-        public List<OrganizationWithCounteragentStatus> Organizations = new List<OrganizationWithCounteragentStatus>();
+        internal List<OrganizationWithCounteragentStatus> Organizations = new List<OrganizationWithCounteragentStatus>();
 
         public IEnumerator GetEnumerator()
         {

@@ -75,7 +75,7 @@ namespace Diadoc.Api.Proto
         public string FullName { get; set; }
         public string ShortName { get; set; }
         public Address Address { get; set; }
-        public List<Box> Boxes = new List<Box>();
+        internal List<Box> Boxes = new List<Box>();
         public List<Department> Departments = new List<Department>();
 
         public ReadonlyList BoxesList
@@ -91,7 +91,7 @@ namespace Diadoc.Api.Proto
 
     public class OrganizationList
     {
-        public List<Organization> Organizations = new List<Organization>();
+        internal List<Organization> Organizations = new List<Organization>();
 
         public ReadonlyList OrganizationsList
         {
