@@ -29,10 +29,28 @@ namespace CytaBex.Tests
             Directory.CreateDirectory(files);
             tokenA = Tag(Run("oper_id", "auth_loginpassw", "login", "ivanov@romashka.test", "password", "Romashka-2024"), "AUTHTOKEN");
             tokenB = Tag(Run("oper_id", "auth_loginpassw", "login", "petrova@vasilek.test", "password", "Vasilek-2024"), "AUTHTOKEN");
+            thumbprint = TestThumbprint() ?? MakeTestCertificate();
+        }
+
+        static string TestThumbprint()
+        {
             var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadOnly);
-            thumbprint = store.Certificates.Cast<X509Certificate2>().First(c => c.Subject.Contains("CN=Иванов Иван Иванович")).Thumbprint;
+            var cert = store.Certificates.Cast<X509Certificate2>().FirstOrDefault(c => c.Subject.Contains("CN=Иванов Иван Иванович"));
             store.Close();
+            return cert == null ? null : cert.Thumbprint;
+        }
+
+        /// <summary>Runs stubs/Diadoc.Api/make-test-cert.sh, as the README says, when the store lacks the certificate.</summary>
+        static string MakeTestCertificate()
+        {
+            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!System.IO.File.Exists(Path.Combine(dir, "stubs/Diadoc.Api/make-test-cert.sh")))
+                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            using (var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("bash", "stubs/Diadoc.Api/make-test-cert.sh")
+                { WorkingDirectory = dir, UseShellExecute = false }))
+                p.WaitForExit();
+            return TestThumbprint();
         }
 
         string Run(params string[] nameValues)
