@@ -4,7 +4,10 @@
 # (INN 7701234567). Does nothing when the store already holds it.
 set -euo pipefail
 subject="/CN=Иванов Иван Иванович/INN=7701234567/O=ООО Ромашка"
-if ! certmgr -list -c My 2>/dev/null | grep -q "CN=Иванов Иван Иванович"; then
+# One run at a time (tests may start it side by side), so that the store gets one such certificate.
+exec 9>"${TMPDIR:-/tmp}/make-test-cert.lock"
+flock 9
+if ! certmgr -list -c My 2>/dev/null | grep "CN=Иванов Иван Иванович" >/dev/null; then
     dir=$(mktemp -d)
     trap 'rm -rf "$dir"' EXIT
     openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -utf8 -subj "$subject" \
