@@ -142,6 +142,8 @@ namespace CytaBex.Tests
             Assert.Equal("АО \"Василёк\"", Tag(outbox, "AGENTNAME"));
             Assert.Equal(BoxA, Tag(inbox, "COUNTERAGENTBOXID"));
             Assert.Empty(Tags(Run("oper_id", "get_documents", "token_auth", tokenA, "from_box_id", BoxA, "type_oper", "Any.Inbound", "contr_agent_box_id", ""), "MESSAGEID"));
+            Assert.Empty(Tags(Documents(false, "date_beg", "20200101", "date_end", "20201231"), "MESSAGEID"));
+            Assert.Equal(new[] { messageId }, Tags(Documents(false, "date_beg", DateTime.Today.ToString("yyyyMMdd"), "date_end", DateTime.Today.ToString("yyyyMMdd")), "MESSAGEID"));
             Assert.Empty(Tags(Run("oper_id", "get_documents", "token_auth", tokenA, "from_box_id", BoxA, "type_oper", "Any",
                 "contr_agent_box_id", "11111111-0000-4000-8000-000000000004@diadoc.test"), "MESSAGEID"));
         }
