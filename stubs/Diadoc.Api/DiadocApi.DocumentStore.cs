@@ -165,12 +165,13 @@ namespace Diadoc.Api
                 && Enum.IsDefined(typeof(Proto.Documents.DocumentType), e.AttachmentType.ToString());
         }
 
-        /// <summary>An invoice, or a universal transfer (correction) document whose function includes the invoice.</summary>
+        /// <summary>An invoice, or a universal transfer (correction) document whose function includes the invoice
+        /// (СЧФ, СЧФДОП; КСЧФ, КСЧФДИС).</summary>
         private static bool IsInvoice(StoredEntity e)
         {
             string type = e.AttachmentType.ToString();
             return IsDocument(e) && (type.StartsWith("Invoice")
-                || type.StartsWith("Universal") && (e.DocumentFunction ?? "").StartsWith("СЧФ"));
+                || type.StartsWith("Universal") && (e.DocumentFunction ?? "").Contains("СЧФ"));
         }
 
         private byte[] ContentOf(SignedContent sc)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
 using Diadoc.Api.Proto;
 using Diadoc.Api.Proto.Documents;
@@ -99,7 +100,8 @@ namespace Diadoc.Api
                 }
                 e.AttachmentType = (AttachmentType)Enum.Parse(typeof(AttachmentType), type);
             }
-            e.NeedRecipientSignature = type.StartsWith("Xml") || (e.DocumentFunction ?? "").EndsWith("ДОП");
+            // A seller's title waits for the buyer's: XmlTorg12, XmlAcceptanceCertificate, a UTD with ДОП, a UCD with ДИС.
+            e.NeedRecipientSignature = type.StartsWith("Xml") || Regex.IsMatch(e.DocumentFunction ?? "", "(ДОП|ДИС)$");
         }
 
         private static Message ToMessage(StoredMessage m, string boxId, string entityId)
