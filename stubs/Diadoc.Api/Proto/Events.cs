@@ -175,24 +175,86 @@ namespace Diadoc.Api.Proto.Events
             Documents.Add(new KeyValuePair<AttachmentType, DocumentAttachment>(type, attachment));
         }
 
-        public void AddAttachment(NonformalizedAttachment a) { Add(AttachmentType.Nonformalized, a); }
-        public void AddInvoice(XmlDocumentAttachment a) { Add(AttachmentType.Invoice, a); }
-        public void AddTorg12(BasicDocumentAttachment a) { Add(AttachmentType.Torg12, a); }
-        public void AddAcceptanceCertificate(AcceptanceCertificateAttachment a) { Add(AttachmentType.AcceptanceCertificate, a); }
-        public void AddProformaInvoice(BasicDocumentAttachment a) { Add(AttachmentType.ProformaInvoice, a); }
-        public void AddXmlTorg12SellerTitle(XmlDocumentAttachment a) { Add(AttachmentType.XmlTorg12, a); }
-        public void AddXmlAcceptanceCertificateSellerTitle(XmlDocumentAttachment a) { Add(AttachmentType.XmlAcceptanceCertificate, a); }
-        public void AddPriceList(PriceListAttachment a) { Add(AttachmentType.PriceList, a); }
-        public void AddPriceListAgreement(NonformalizedAttachment a) { Add(AttachmentType.PriceListAgreement, a); }
-        public void AddCertificateRegistry(NonformalizedAttachment a) { Add(AttachmentType.CertificateRegistry, a); }
-        public void AddReconciliationAct(ReconciliationActAttachment a) { Add(AttachmentType.ReconciliationAct, a); }
-        public void AddContract(ContractAttachment a) { Add(AttachmentType.Contract, a); }
-        public void AddTorg13(Torg13Attachment a) { Add(AttachmentType.Torg13, a); }
-        public void AddSupplementaryAgreement(SupplementaryAgreementAttachment a) { Add(AttachmentType.SupplementaryAgreement, a); }
-        public void AddUniversalTransferDocumentSellerTitle(XmlDocumentAttachment a) { Add(AttachmentType.UniversalTransferDocument, a); }
+        public void AddAttachment(NonformalizedAttachment a)
+        {
+            Add(AttachmentType.Nonformalized, a);
+        }
+
+        public void AddInvoice(XmlDocumentAttachment a)
+        {
+            Add(AttachmentType.Invoice, a);
+        }
+
+        public void AddTorg12(BasicDocumentAttachment a)
+        {
+            Add(AttachmentType.Torg12, a);
+        }
+
+        public void AddAcceptanceCertificate(AcceptanceCertificateAttachment a)
+        {
+            Add(AttachmentType.AcceptanceCertificate, a);
+        }
+
+        public void AddProformaInvoice(BasicDocumentAttachment a)
+        {
+            Add(AttachmentType.ProformaInvoice, a);
+        }
+
+        public void AddXmlTorg12SellerTitle(XmlDocumentAttachment a)
+        {
+            Add(AttachmentType.XmlTorg12, a);
+        }
+
+        public void AddXmlAcceptanceCertificateSellerTitle(XmlDocumentAttachment a)
+        {
+            Add(AttachmentType.XmlAcceptanceCertificate, a);
+        }
+
+        public void AddPriceList(PriceListAttachment a)
+        {
+            Add(AttachmentType.PriceList, a);
+        }
+
+        public void AddPriceListAgreement(NonformalizedAttachment a)
+        {
+            Add(AttachmentType.PriceListAgreement, a);
+        }
+
+        public void AddCertificateRegistry(NonformalizedAttachment a)
+        {
+            Add(AttachmentType.CertificateRegistry, a);
+        }
+
+        public void AddReconciliationAct(ReconciliationActAttachment a)
+        {
+            Add(AttachmentType.ReconciliationAct, a);
+        }
+
+        public void AddContract(ContractAttachment a)
+        {
+            Add(AttachmentType.Contract, a);
+        }
+
+        public void AddTorg13(Torg13Attachment a)
+        {
+            Add(AttachmentType.Torg13, a);
+        }
+
+        public void AddSupplementaryAgreement(SupplementaryAgreementAttachment a)
+        {
+            Add(AttachmentType.SupplementaryAgreement, a);
+        }
+
+        public void AddUniversalTransferDocumentSellerTitle(XmlDocumentAttachment a)
+        {
+            Add(AttachmentType.UniversalTransferDocument, a);
+        }
 
         /// <summary>Takes any object, as a late-bound caller passes it; it must be a basic document attachment.</summary>
-        public void AddServiceDetails(object a) { Add(AttachmentType.ServiceDetails, (BasicDocumentAttachment)a); }
+        public void AddServiceDetails(object a)
+        {
+            Add(AttachmentType.ServiceDetails, (BasicDocumentAttachment)a);
+        }
     }
 
     /// <summary>A part posted against a parent entity of a message.</summary>
@@ -227,8 +289,15 @@ namespace Diadoc.Api.Proto.Events
         internal readonly List<KeyValuePair<AttachmentType, ReceiptAttachment>> Parts =
             new List<KeyValuePair<AttachmentType, ReceiptAttachment>>();
 
-        public void AddSignature(DocumentSignature s) { Signatures.Add(s); }
-        public void AddReceipt(ReceiptAttachment a) { Receipts.Add(a); }
+        public void AddSignature(DocumentSignature s)
+        {
+            Signatures.Add(s);
+        }
+
+        public void AddReceipt(ReceiptAttachment a)
+        {
+            Receipts.Add(a);
+        }
 
         public void AddRequestedSignatureRejection(RequestedSignatureRejection a)
         {
