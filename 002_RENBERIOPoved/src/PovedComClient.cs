@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace RENBERIO.Poved
@@ -64,9 +65,24 @@ namespace RENBERIO.Poved
             PovedSettings.OutFssGate = string.Empty;
             PovedSettings.OutRequestStatus = string.Empty;
 
-            using (MainForm form = new MainForm())
+            // The form calls the gateway synchronously on its own thread. Under Mono the web client posts its
+            // continuations to the thread's SynchronizationContext, so with the Windows Forms one the call would wait
+            // for the thread it blocks until the timeout: the form runs without it.
+            SynchronizationContext previousContext = SynchronizationContext.Current;
+            bool autoInstall = WindowsFormsSynchronizationContext.AutoInstall;
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            SynchronizationContext.SetSynchronizationContext(null);
+            try
             {
-                form.ShowDialog();
+                using (MainForm form = new MainForm())
+                {
+                    form.ShowDialog();
+                }
+            }
+            finally
+            {
+                WindowsFormsSynchronizationContext.AutoInstall = autoInstall;
+                SynchronizationContext.SetSynchronizationContext(previousContext);
             }
         }
     }

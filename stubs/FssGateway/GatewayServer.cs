@@ -122,11 +122,13 @@ namespace FssGateway
             }
             catch (GatewayFault ex)
             {
+                Console.WriteLine("fault: " + ex.Message);
                 fault = true;
                 reply = Fault(ex.DetailName, ex.Message);
             }
             catch (Exception ex)
             {
+                Console.WriteLine("fault: " + ex);
                 fault = true;
                 reply = Fault("InternalFault", ex.Message);
             }
@@ -138,6 +140,8 @@ namespace FssGateway
             byte[] body = Encoding.UTF8.GetBytes(reply);
             context.Response.StatusCode = fault ? 500 : 200;
             context.Response.ContentType = "text/xml; charset=utf-8";
+            context.Response.ContentLength64 = body.Length;
+            context.Response.KeepAlive = false;
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
         }
@@ -204,6 +208,7 @@ namespace FssGateway
         private string ConfirmOkved(XmlElement operation, bool signatureValid)
         {
             string requestId = Guid.NewGuid().ToString();
+            Console.WriteLine("confirmOkved: claim registered as {0}, signature {1}", requestId, signatureValid ? "valid" : "invalid");
             _claims[requestId] = new Claim
             {
                 CrDate = DateTime.Now,
@@ -223,16 +228,17 @@ namespace FssGateway
                 throw new GatewayFault("OvedBusinessFault", "Запрос с идентификатором " + requestId + " не найден.");
             }
 
+            Console.WriteLine("getResultById: {0}", requestId);
             // Processing results: the signature, then the claim's presence and its OKVED code.
             var results = new List<KeyValuePair<string, string>>();
             results.Add(claim.SignatureValid
-                ? new KeyValuePair<string, string>("VALID_SIGNATURE", "ЭП действительна")
-                : new KeyValuePair<string, string>("INVALID_SIGNATURE", "ЭП недействительна"));
+                ? new KeyValuePair<string, string>("0", "VALID_SIGNATURE ЭП действительна")
+                : new KeyValuePair<string, string>("1", "INVALID_SIGNATURE ЭП недействительна"));
             string okvedCode = claim.Document == null ? null : claim.Document.SelectNodes("//*").OfType<XmlElement>()
                 .Where(e => e.LocalName == "ОКВЭД").Select(e => e.GetAttribute("Код")).FirstOrDefault();
             if (claim.Document == null)
             {
-                results.Add(new KeyValuePair<string, string>("NO_CLAIM", "Заявление в запросе не найдено"));
+                results.Add(new KeyValuePair<string, string>("1", "NO_CLAIM Заявление в запросе не найдено"));
             }
             bool processed = claim.SignatureValid && claim.Document != null;
 
