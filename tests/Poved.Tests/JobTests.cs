@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using RENBERIO.Poved;
 using Xunit;
@@ -97,14 +98,31 @@ namespace Poved.Tests
         }
 
         [Fact]
-        public void DownloadCertificates_WithoutNetwork_EndsInCouldNotDownloadMessage()
+        public void DownloadCertificates_PromptOnLoadAndButton_WithoutNetworkEndInCouldNotDownloadMessage()
         {
-            var messages = RunUi(
-                () => new PovedComClient().Send("2025 год", RegNumber, "poved.xml",
-                    out int state, out string message, out string requestId, out string gate),
-                form => Call(form, "btnDownloadFssCert_Click"));
+            Init();
+            X509Store store = new X509Store(StoreName.AddressBook, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            X509Certificate2 prodCert = store.Certificates.Find(X509FindType.FindBySerialNumber, ProdGateSerial, false)[0];
+            store.Remove(prodCert);
+            try
+            {
+                var messages = RunUi(
+                    () => new PovedComClient().Send("2025 год", RegNumber, "poved.xml",
+                        out int state, out string message, out string requestId, out string gate),
+                    form => Call(form, "btnDownloadFssCert_Click"),
+                    DialogResult.Yes);
 
-            Assert.Equal(new[] { "Не удалось скачать сертификат с сайта СФР/ФСС (https://lk-test.fss.ru/sfr_certs_2024/sfr_sert_test.cer). Проверьте подключение к интернету." }, messages);
+                const string couldNot = "Не удалось скачать сертификат с сайта СФР/ФСС (https://lk-test.fss.ru/sfr_certs_2024/sfr_sert_test.cer). Проверьте подключение к интернету.";
+                Assert.Equal(3, messages.Count);
+                Assert.StartsWith("У Вас отсутствует сертификат уполномоченного лица СФР/ФСС", messages[0]);
+                Assert.Equal(new[] { couldNot, couldNot }, messages.Skip(1));
+            }
+            finally
+            {
+                store.Add(prodCert);
+                store.Close();
+            }
         }
 
         [Fact]

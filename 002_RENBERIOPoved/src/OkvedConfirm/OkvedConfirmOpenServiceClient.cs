@@ -1,12 +1,10 @@
 using System;
-using System.CodeDom.Compiler;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 
 namespace RENBERIO.Poved.OkvedConfirm
 {
-    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
     [SerializableAttribute()]
     [XmlTypeAttribute(Namespace = "http://ws.fss.ru/services/okvedconfirm")]
     public class systemInfo
@@ -21,7 +19,6 @@ namespace RENBERIO.Poved.OkvedConfirm
         public string softwareVersion { get; set; }
     }
 
-    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
     [SerializableAttribute()]
     [XmlTypeAttribute(Namespace = "http://ws.fss.ru/services/okvedconfirm")]
     public class okvedConfirmRequestType
@@ -30,7 +27,6 @@ namespace RENBERIO.Poved.OkvedConfirm
         public systemInfo systemInfo { get; set; }
     }
 
-    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
     [SerializableAttribute()]
     [XmlTypeAttribute(Namespace = "http://ws.fss.ru/services/okvedconfirm")]
     public class okvedConfirmResponseType
@@ -39,7 +35,6 @@ namespace RENBERIO.Poved.OkvedConfirm
         public string requestId { get; set; }
     }
 
-    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
     [SerializableAttribute()]
     [XmlTypeAttribute(Namespace = "http://ws.fss.ru/services/okvedconfirm")]
     public class getResultByIdRequest
@@ -51,7 +46,6 @@ namespace RENBERIO.Poved.OkvedConfirm
         public systemInfo systemInfo { get; set; }
     }
 
-    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
     [SerializableAttribute()]
     [XmlTypeAttribute(Namespace = "http://ws.fss.ru/services/okvedconfirm")]
     public class requestResultInfo
@@ -69,7 +63,6 @@ namespace RENBERIO.Poved.OkvedConfirm
         public processingResultInfo processingResult { get; set; }
     }
 
-    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
     [SerializableAttribute()]
     [XmlTypeAttribute(Namespace = "http://ws.fss.ru/services/okvedconfirm")]
     public class processingResultInfo
@@ -81,7 +74,6 @@ namespace RENBERIO.Poved.OkvedConfirm
         public claimStatusRecord[] claimStatusInfo { get; set; }
     }
 
-    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
     [SerializableAttribute()]
     [XmlTypeAttribute(Namespace = "http://ws.fss.ru/services/okvedconfirm")]
     public class resultMessage
@@ -93,7 +85,6 @@ namespace RENBERIO.Poved.OkvedConfirm
         public string message { get; set; }
     }
 
-    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
     [SerializableAttribute()]
     [XmlTypeAttribute(Namespace = "http://ws.fss.ru/services/okvedconfirm")]
     public class claimStatusRecord
@@ -108,35 +99,30 @@ namespace RENBERIO.Poved.OkvedConfirm
         public string reason { get; set; }
     }
 
-    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
     [SerializableAttribute()]
     [XmlTypeAttribute(Namespace = "http://www.fss.ru/integration/types/fault/v01")]
     public class DigitalSignFaultType
     {
     }
 
-    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
     [SerializableAttribute()]
     [XmlTypeAttribute(Namespace = "http://www.fss.ru/integration/types/fault/v01")]
     public class InternalFaultType
     {
     }
 
-    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
     [SerializableAttribute()]
     [XmlTypeAttribute(Namespace = "http://www.fss.ru/integration/types/fault/v01")]
     public class EncryptionFaultType
     {
     }
 
-    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
     [SerializableAttribute()]
     [XmlTypeAttribute(Namespace = "http://www.fss.ru/integration/types/fault/v01")]
     public class OvedBusinessFaultType
     {
     }
 
-    [GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [MessageContractAttribute(IsWrapped = false)]
     public class okvedConfirmRequest
     {
@@ -154,7 +140,6 @@ namespace RENBERIO.Poved.OkvedConfirm
         }
     }
 
-    [GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [MessageContractAttribute(IsWrapped = false)]
     public class okvedConfirmResponse
     {
@@ -163,7 +148,6 @@ namespace RENBERIO.Poved.OkvedConfirm
         public okvedConfirmResponseType okvedConfirmResponse1;
     }
 
-    [GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [MessageContractAttribute(IsWrapped = false)]
     public class getResultByIdRequest1
     {
@@ -181,7 +165,6 @@ namespace RENBERIO.Poved.OkvedConfirm
         }
     }
 
-    [GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [MessageContractAttribute(IsWrapped = false)]
     public class getResultByIdResponse
     {
@@ -190,19 +173,16 @@ namespace RENBERIO.Poved.OkvedConfirm
         public requestResultInfo getResultByIdResponse1;
     }
 
-    [GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [MessageContractAttribute(IsWrapped = false)]
     public class getStateRequest
     {
     }
 
-    [GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [MessageContractAttribute(IsWrapped = false)]
     public class getStateResponse
     {
     }
 
-    [GeneratedCode("System.ServiceModel", "4.0.0.0")]
     internal class OkvedConfirmOpenServiceClient : ClientBase<OkvedConfirmOpenService>, OkvedConfirmOpenService
     {
         public OkvedConfirmOpenServiceClient(string endpointConfigurationName) :
