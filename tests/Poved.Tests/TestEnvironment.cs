@@ -41,8 +41,6 @@ namespace Poved.Tests
             store.Open(OpenFlags.ReadOnly);
             var gatewayCerts = new[] { TestGateSerial, ProdGateSerial }
                 .Select(s => store.Certificates.Find(X509FindType.FindBySerialNumber, s, false)[0]).ToList();
-            // the stand-in, WCF and xunit share this process's thread pool
-            ThreadPool.SetMinThreads(16, 16);
             Port = FreePort();
             new GatewayServer(Port, gatewayCerts).Start();
             PointEndpoints(Port);
