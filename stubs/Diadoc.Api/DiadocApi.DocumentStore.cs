@@ -82,10 +82,15 @@ namespace Diadoc.Api
         {
             foreach (string file in Directory.GetFiles(Folder("messages"), "*.xml"))
             {
-                using (FileStream fs = File.OpenRead(file))
-                {
-                    yield return (StoredMessage)MessageSerializer.Deserialize(fs);
-                }
+                yield return ReadMessage(file);
+            }
+        }
+
+        private static StoredMessage ReadMessage(string file)
+        {
+            using (FileStream fs = File.OpenRead(file))
+            {
+                return (StoredMessage)MessageSerializer.Deserialize(fs);
             }
         }
 
@@ -93,14 +98,7 @@ namespace Diadoc.Api
         private StoredMessage LoadMessage(string boxId, string messageId)
         {
             string file = Path.Combine(Folder("messages"), SafeName(messageId) + ".xml");
-            StoredMessage m = null;
-            if (File.Exists(file))
-            {
-                using (FileStream fs = File.OpenRead(file))
-                {
-                    m = (StoredMessage)MessageSerializer.Deserialize(fs);
-                }
-            }
+            StoredMessage m = File.Exists(file) ? ReadMessage(file) : null;
             if (m == null || (m.FromBoxId != boxId && m.ToBoxId != boxId))
             {
                 throw new InvalidOperationException("В ящике " + boxId + " нет сообщения " + messageId);
@@ -298,6 +296,12 @@ namespace Diadoc.Api
             {
                 root.Add(Dump(info.GetType().Name, info));
             }
+            return XmlFile(id, root);
+        }
+
+        /// <summary>A generated XML file named by its id.</summary>
+        private static GeneratedFile XmlFile(string id, XElement root)
+        {
             return new GeneratedFile
             {
                 FileName = id + ".xml",

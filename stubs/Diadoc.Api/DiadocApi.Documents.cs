@@ -8,6 +8,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
+using System.Xml.Linq;
 using Diadoc.Api.Proto;
 using Diadoc.Api.Proto.Documents;
 using Diadoc.Api.Proto.Events;
@@ -459,18 +460,14 @@ namespace Diadoc.Api
         {
             CheckToken(LoadData(), authToken);
             string id = "ON_SCHF_" + Guid.NewGuid().ToString("N");
-            System.Xml.Linq.XElement root = new System.Xml.Linq.XElement("Файл", new System.Xml.Linq.XAttribute("ИдФайл", id),
-                new System.Xml.Linq.XElement("Документ", new System.Xml.Linq.XAttribute("Функция", "СЧФ"),
-                    new System.Xml.Linq.XElement("СвСчФакт", new System.Xml.Linq.XAttribute("НомерСчФ", info.InvoiceNumber ?? ""),
-                        new System.Xml.Linq.XAttribute("ДатаСчФ", info.InvoiceDate ?? "")),
-                    new System.Xml.Linq.XElement("ТаблСчФакт", new System.Xml.Linq.XElement("ВсегоОпл",
-                        new System.Xml.Linq.XAttribute("СтТовУчНалВсего", info.Total ?? ""))),
+            XElement root = new XElement("Файл", new XAttribute("ИдФайл", id),
+                new XElement("Документ", new XAttribute("Функция", "СЧФ"),
+                    new XElement("СвСчФакт", new XAttribute("НомерСчФ", info.InvoiceNumber ?? ""),
+                        new XAttribute("ДатаСчФ", info.InvoiceDate ?? "")),
+                    new XElement("ТаблСчФакт", new XElement("ВсегоОпл",
+                        new XAttribute("СтТовУчНалВсего", info.Total ?? ""))),
                     Dump("InvoiceInfo", info)));
-            return new GeneratedFile
-            {
-                FileName = id + ".xml",
-                Content = System.Text.Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n" + root),
-            };
+            return XmlFile(id, root);
         }
     }
 }

@@ -222,7 +222,7 @@ namespace Diadoc.Api
             foreach (XmlElement s in data.DocumentElement.GetElementsByTagName("session"))
             {
                 XmlElement user = Find(data, "user", "login", s.GetAttribute("login"));
-                if (s.HasAttribute("certificate") && Array.IndexOf(user.GetAttribute("orgs").Split(' '), counteragentOrgId) >= 0)
+                if (s.HasAttribute("certificate") && WorksIn(user, counteragentOrgId))
                 {
                     certificates.Add(Convert.FromBase64String(s.GetAttribute("certificate")));
                 }

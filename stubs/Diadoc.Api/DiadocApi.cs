@@ -77,10 +77,16 @@ namespace Diadoc.Api
             return user;
         }
 
+        /// <summary>Whether the user works in the organization.</summary>
+        private static bool WorksIn(XmlElement user, string orgId)
+        {
+            return Array.IndexOf(user.GetAttribute("orgs").Split(' '), orgId) >= 0;
+        }
+
         /// <summary>Throws as the service's 403 when the user does not work in the organization.</summary>
         internal static void CheckMember(XmlElement user, string orgId)
         {
-            if (Array.IndexOf(user.GetAttribute("orgs").Split(' '), orgId) < 0)
+            if (!WorksIn(user, orgId))
             {
                 throw new UnauthorizedAccessException("Диадок: нет доступа к организации " + orgId + " (403)");
             }
@@ -169,7 +175,7 @@ namespace Diadoc.Api
             var users = new System.Collections.Generic.List<User>();
             foreach (XmlElement e in data.DocumentElement.GetElementsByTagName("user"))
             {
-                if (Array.IndexOf(e.GetAttribute("orgs").Split(' '), orgId) >= 0)
+                if (WorksIn(e, orgId))
                 {
                     users.Add(ToUser(e));
                 }
