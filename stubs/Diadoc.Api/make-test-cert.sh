@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Test certificate for certificate sign-in to the Diadoc stand-in (stubs/Diadoc.Api): an RSA certificate with its
 # private key in Mono's personal store (CurrentUser My), for the seeded user "Иванов Иван Иванович" of ООО "Ромашка"
-# (INN 7701234567). Does nothing when the store already holds it.
+# (INN 7701234567). Makes it when the store does not hold it yet; prints its thumbprint (hex digits) either way.
 set -euo pipefail
 subject="/CN=Иванов Иван Иванович/INN=7701234567/O=ООО Ромашка"
 # One run at a time (tests may start it side by side), so that the store gets one such certificate.
@@ -16,5 +16,10 @@ if ! certmgr -list -c My 2>/dev/null | grep "CN=Иванов Иван Ивано
     openssl pkcs12 -export -inkey "$dir/key.pem" -in "$dir/cert.pem" -out "$dir/cert.pfx" -passout pass:test \
         -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1
     certmgr -add -c -p test My "$dir/cert.pfx" >/dev/null
-    openssl x509 -in "$dir/cert.pem" -noout -fingerprint -sha1
 fi
+for f in "${XDG_CONFIG_HOME:-$HOME/.config}"/.mono/certs/My/*.cer; do
+    if openssl x509 -inform der -in "$f" -noout -subject -nameopt utf8 | grep "CN=Иванов Иван Иванович" >/dev/null; then
+        openssl x509 -inform der -in "$f" -noout -fingerprint -sha1 | sed 's/.*=//; s/://g'
+        break
+    fi
+done
