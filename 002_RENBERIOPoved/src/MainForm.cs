@@ -148,9 +148,9 @@ namespace RENBERIO.Poved
                 case CommandType.Receive:
                     btnSend.Text = "Обновить";
 
+                    tabPane.SelectedTab = tabResult;
                     tabConfirm.Parent = null;
                     tabContent.Parent = null;
-                    tabPane.SelectedTab = tabResult;
                     _modeCaption = "Сведения о документообороте с СФР/ФСС";
                     Text = _modeCaption;
 
@@ -605,6 +605,7 @@ namespace RENBERIO.Poved
 
                             tedStatusLong.Text = string.Empty;
                              meContent.Text = string.Empty;
+                            logBox.Text = string.Empty;
                             break;
                         }
 

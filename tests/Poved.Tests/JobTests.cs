@@ -48,28 +48,34 @@ namespace Poved.Tests
         {
             string requestId = SendDocument();
             int state = -1;
-            string status = null, message = null, outId = null, gate = null, statusText = null, protocol = null;
+            string status = null, message = null, outId = null, gate = null, statusText = null, protocol = null,
+                protocolAfterUnknownId = null;
+            bool resultPageShown = false;
             var messages = RunUi(
                 () => new PovedComClient().Receive(requestId, "docs-test.fss.ru", RegNumber,
                     out state, out status, out message, out outId, out gate),
                 form =>
                 {
+                    resultPageShown = Field<TabPage>(form, "tabResult").Visible;
                     statusText = Field<Label>(form, "tedStatusLong").Text;
                     protocol = Field<RichTextBox>(form, "logBox").Text;
                     Call(form, "btnChange_Click");
                     Field<TextBox>(form, "tedSrvId").Text = "00000000-0000-0000-0000-000000000000";
                     Call(form, "btnChange_Click");
                     Call(form, "btnSend_Click");
+                    protocolAfterUnknownId = Field<RichTextBox>(form, "logBox").Text;
                     Field<TextBox>(form, "tedSrvId").Text = " ";
                     Call(form, "btnSend_Click");
                 });
 
+            Assert.True(resultPageShown, "the result page is shown as the window opens");
             Assert.Equal("Заявление исполнено: ОВЭД подтвержден", statusText);
             Assert.Contains("Идентификатор запроса: " + requestId, protocol);
             Assert.Contains("VALID_SIGNATURE электронная подпись Заявления действительна", protocol);
             Assert.Equal(2, messages.Count);
             Assert.Contains("(00000000-0000-0000-0000-000000000000) не найдено результата обработки документа", messages[0]);
             Assert.Equal("Не указан идентификатор запроса, присвоенный в СФР/ФСС.", messages[1]);
+            Assert.Equal(string.Empty, protocolAfterUnknownId);
             // the outs are those of the last request made, the unknown id
             Assert.Equal(-1, state);
             Assert.Equal("00000000-0000-0000-0000-000000000000", outId);
