@@ -7,7 +7,16 @@ subject="/CN=Иванов Иван Иванович/INN=7701234567/O=ООО Ро
 # One run at a time (tests may start it side by side), so that the store gets one such certificate.
 exec 9>"${TMPDIR:-/tmp}/make-test-cert.lock"
 flock 9
-if ! certmgr -list -c My 2>/dev/null | grep "CN=Иванов Иван Иванович" >/dev/null; then
+# The certificate's thumbprint (hex digits) from Mono's store folder; nothing when the store lacks it.
+thumbprint() {
+    for f in "${XDG_CONFIG_HOME:-$HOME/.config}"/.mono/certs/My/*.cer; do
+        if openssl x509 -inform der -in "$f" -noout -subject -nameopt utf8 2>/dev/null | grep "CN=Иванов Иван Иванович" >/dev/null; then
+            openssl x509 -inform der -in "$f" -noout -fingerprint -sha1 | sed 's/.*=//; s/://g'
+            break
+        fi
+    done
+}
+if [ -z "$(thumbprint)" ]; then
     dir=$(mktemp -d)
     trap 'rm -rf "$dir"' EXIT
     openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -utf8 -subj "$subject" \
@@ -17,9 +26,4 @@ if ! certmgr -list -c My 2>/dev/null | grep "CN=Иванов Иван Ивано
         -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1
     certmgr -add -c -p test My "$dir/cert.pfx" >/dev/null
 fi
-for f in "${XDG_CONFIG_HOME:-$HOME/.config}"/.mono/certs/My/*.cer; do
-    if openssl x509 -inform der -in "$f" -noout -subject -nameopt utf8 | grep "CN=Иванов Иван Иванович" >/dev/null; then
-        openssl x509 -inform der -in "$f" -noout -fingerprint -sha1 | sed 's/.*=//; s/://g'
-        break
-    fi
-done
+thumbprint
