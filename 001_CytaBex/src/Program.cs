@@ -174,18 +174,17 @@ namespace CytaBex
                         ",Сообщение :\r\n{1}\r\n" +
                         ",Стек :\r\n{2}" +
                         "</ERROR>",
-                        e.Source, e.Message, e.StackTrace.Replace('<', '[').Replace('>', ']'));
+                        e.Source, e.Message.Replace('<', '[').Replace('>', ']'), e.StackTrace.Replace('<', '[').Replace('>', ']'));
                 }
                 else
                 {
                     s = string.Format("<ERROR>{0}" +
                         ",Exeption={1}" +
-                        "</ERROR>", e.Message, e.InnerException.Message);
+                        "</ERROR>", e.Message.Replace('<', '[').Replace('>', ']'), e.InnerException.Message.Replace('<', '[').Replace('>', ']'));
                 }
                 // Every '&' becomes '-' so that an exception text holding an ampersand can still
-                // be parsed by LoadXml; '<' and '>' of the stack (Mono names a frame's module <mvid>) became
-                // '[' and ']'. Other XML characters such as '<' in a message would still
-                // make LoadXml throw.
+                // be parsed by LoadXml; '<' and '>' of the messages and the stack (Mono names a frame's
+                // module <mvid>) became '[' and ']'.
                 s = s.Replace("&", "-");
                 result.LoadXml(s);
             }

@@ -161,9 +161,10 @@ namespace CytaBex.Tests
         [InlineData(null, "oper_id")]
         [InlineData("auth_loginpassw", "Ошибка при вводе логина или пароля")]
         [InlineData("auth_sert", "Не удается найти сертификат и закрытый ключ")]
+        [InlineData("get_departaments", "нет зарегистрированной организации с ИД='[не выбрана]'")]
         public void ErrorPaths_WriteAnErrorResult(string operId, string expected)
         {
-            var nameValues = new[] { "login", "ivanov@romashka.test", "password", "wrong", "thumbprint", "0000" };
+            var nameValues = new[] { "login", "ivanov@romashka.test", "password", "wrong", "thumbprint", "0000", "org_id", "<не выбрана>" };
             XmlDocument doc = Run(operId == null ? nameValues : new[] { "oper_id", operId }.Concat(nameValues).ToArray());
             Assert.Equal("ERROR", doc.DocumentElement.Name);
             Assert.Contains(expected, doc.DocumentElement.OuterXml);
