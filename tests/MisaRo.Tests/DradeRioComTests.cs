@@ -50,9 +50,30 @@ namespace MisaRo.Tests
         [InlineData("01234567890", "2", "Неверная структура TIN", "120")]
         [InlineData("65254138975", "2", "Неверная контрольная сумма в TIN", "112")]
         [InlineData("6525/4138 974", "1", "Корректный TIN", "111")]
+        [InlineData("11213456783", "1", "Корректный TIN", "111")]
+        [InlineData("11234567890", "1", "Корректный TIN", "111")]
+        [InlineData("11233456784", "2", "Неверная контрольная сумма в TIN", "112")]
         public void CheckTin_ReportsTheStepStatuses(string tin, string res, string msg, string steps)
         {
             Assert.Equal(new[] { res, msg, steps, "000" }, Call("DE", tin));
+        }
+
+        [Theory]
+        [InlineData("AU", "51 824 753 556", "1")]
+        [InlineData("FR", "1000000000983", "2")]
+        [InlineData("EC", "0012345674001", "1")]
+        public void CheckTin_AppliesTheCountryRule(string country, string tin, string res)
+        {
+            Assert.Equal(res, Call(country, tin)[0]);
+        }
+
+        // A 9-digit birth number is of a person born before 1954, a 10-digit one with year 00-53 of one born in 2000-2053.
+        [Theory]
+        [InlineData("520101123", "1", "01.01.1952")]
+        [InlineData("0552011234", "2", "01.02.2005")]
+        public void CheckTin_CzechBirthNumberGivesTheCentury(string tin, string gender, string date)
+        {
+            Assert.Equal("111", Call("CZ", tin, "2", gender, date)[3]);
         }
 
         // 6552011234: a Czech birth number of a woman (month 52) born 01.02.1965.

@@ -54,7 +54,8 @@ namespace MisaRo.Lib.Checkers
         }
 
         /// <summary>
-        /// Modul 89 verification
+        /// Modul 89 verification: the first digit less one and the other ten, weighted 10, 1, 3, 5 ... 19,
+        /// must sum to a multiple of 89.
         /// </summary>
         /// <param name="tinClear"></param>
         /// <param name="rez"></param>
@@ -62,11 +63,15 @@ namespace MisaRo.Lib.Checkers
         private bool IsFollowSyntax(string tinClear, Result rez)
         {
             const int modul = 89;
-            int tinSum = int.Parse(tinClear.Substring(2));
+            int[] weights = { 10, 1, 3, 5, 7, 9, 11, 13, 15, 17, 19 };
+            int tinSum = -weights[0];
+            for (int i = 0; i < weights.Length; i++)
+            {
+                tinSum += weights[i] * int.Parse(tinClear[i].ToString());
+            }
 
             var tinMod = tinSum % modul;
-            var checkSum = int.Parse(tinClear.Substring(0, 2));
-            return checkSum == tinMod;
+            return tinMod == 0;
         }
 
         private bool IsFollowStructure(string tin, string tinClear, Result rez)

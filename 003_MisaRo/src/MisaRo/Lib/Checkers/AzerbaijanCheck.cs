@@ -5,7 +5,7 @@ namespace MisaRo.Lib.Checkers
 {
     public class AzerbaijanCheck : Check, ICheck
     {
-        private const string pattern10 = @"\d{9}([1|2])$";
+        private const string pattern10 = @"\d{9}([12])$";
         private const string pattern7 = @"[0-9][A-Z]{3}[0-9][A-Z]{2}$";
 
         public Result Validate(string tin)

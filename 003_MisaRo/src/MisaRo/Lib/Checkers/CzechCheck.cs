@@ -95,9 +95,9 @@ namespace MisaRo.Lib.Checkers
 
             if (tin.Length == Length9)
             {
-                // year is two digits, so it is always at most 99: a 9-digit number always gets
-                // 18xx and a 10-digit number always gets 19xx.
-                year = year <= 99 ? year + 1800 : year + 1900;
+                // 9-digit numbers were issued up to 1953: years 00-53 are 19xx, later ones 18xx;
+                // a 10-digit number gets 20xx for years 00-53 and 19xx from 54 on.
+                year = year < 54 ? year + 1900 : year + 1800;
                 if (month >= 51 && month <= 62)
                 {
                     month = month - 50;
@@ -106,7 +106,7 @@ namespace MisaRo.Lib.Checkers
             }
             else if (tin.Length == Lenght10)
             {
-                year = year <= 99 ? year + 1900 : year + 2000;
+                year = year < 54 ? year + 2000 : year + 1900;
                 if (month >= 21 && month <= 32)
                 {
                     // Month 21-32 subtracts 20 but leaves IsFemale unchanged.

@@ -83,11 +83,12 @@ namespace MisaRo.Lib.Checkers
             //fifth part - 11 to 13 digits equals 001 (unique number for Main Branch) or any number from 0 to 999 for Sales Branch
 
             int regionCodesRange;
-            // A failed parse leaves the region code at 0, which the range test below rejects, so
-            // non-digit prefixes fail.
+            // A failed parse leaves the region code at 0; the digit test below rejects such
+            // non-digit prefixes.
             int.TryParse(tin.Substring(0, 2), out regionCodesRange);
-            // Only region codes 1 to 30 pass here, so the "00" prefix listed above is rejected.
-            return tin.All(c => Char.IsDigit(c)) && (regionCodesRange > 0 && regionCodesRange < 31);
+            // Region codes 0 to 30 pass, and the third digit is 0-6 or 9.
+            return tin.All(c => Char.IsDigit(c)) && (regionCodesRange >= 0 && regionCodesRange < 31)
+                && tin[2] != '7' && tin[2] != '8';
         }
 
         /// <summary>

@@ -74,17 +74,17 @@ namespace MisaRo.Lib.Checkers
             uint b = uint.Parse(tin.Substring(0, 10));
             int a = 0;
             uint r = b % 511;
-            // The remainder is 0-510 and is compared with the last three digits as a number, so a
-            // remainder of 7 matches a suffix of 007.
+            // The remainder is 0-510 and is compared with all of the last three digits as a number,
+            // so a remainder of 7 matches only a suffix of 007.
             if (r < 100)
             {
                 if (r < 10)
                 {
-                    a = int.Parse(tin.Substring(12));
+                    a = int.Parse(tin.Substring(10, 3));
                 }
                 else
                 {
-                    a = int.Parse(tin.Substring(11, 2));
+                    a = int.Parse(tin.Substring(10, 3));
                 }
             }
             else

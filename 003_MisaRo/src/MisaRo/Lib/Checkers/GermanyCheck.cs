@@ -93,9 +93,8 @@ namespace MisaRo.Lib.Checkers
                 q = q * 2 % Lenght;
             }
 
-            // If q ends at 1 the expected value is 10, which no single digit equals, so such
-            // numbers are rejected.
-            return Lenght - q == int.Parse(tin[10].ToString());
+            // If q ends at 1 the expected value is 10, which the procedure writes as check digit 0.
+            return (Lenght - q) % 10 == int.Parse(tin[10].ToString());
         }
 
         private int GermanPatternRule(string tin)
@@ -104,7 +103,7 @@ namespace MisaRo.Lib.Checkers
             tin = tin.Substring(0, 10);
             bool IsTwice = false;
             bool IsTripple = false;
-            int cnt = 1;
+            int cnt = 0;
             char prev = tin.First();
 
             for (int i = 0; i < 10; i++)
@@ -120,6 +119,12 @@ namespace MisaRo.Lib.Checkers
                 {
                     IsTripple = true;
                 }
+            }
+
+            // Only one digit may repeat: nine different digits remain for a pair, eight for a triple.
+            if (tin.Distinct().Count() != (IsTwice ? 9 : 8))
+            {
+                IsTwice = IsTripple = false;
             }
 
             foreach (char c in tin)
@@ -141,8 +146,7 @@ namespace MisaRo.Lib.Checkers
                 prev = c;
             }
 
-            // A twice-repeated digit starts the check from 0 and a triple from 10; when both are
-            // present, the pair wins.
+            // A twice-repeated digit starts the check from 0 and a triple from 10.
             if (IsTwice)
             {
                 p = 0;

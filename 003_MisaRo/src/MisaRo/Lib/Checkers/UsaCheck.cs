@@ -8,7 +8,7 @@ namespace MisaRo.Lib.Checkers
     {
         private const string _patternIndivid = @"^\d{3}-\d{2}-\d{4}$";
         private const string _patternEntity = @"^\d{2}-\d{7}$";
-        private const string _patternItin = @"^9\d{2}-d{2}-\d{4}$";
+        private const string _patternItin = @"^9\d{2}-\d{2}-\d{4}$";
 
         /// <summary>
         /// The cleaned digits set the length, but the raw input must keep its hyphen layout to tell

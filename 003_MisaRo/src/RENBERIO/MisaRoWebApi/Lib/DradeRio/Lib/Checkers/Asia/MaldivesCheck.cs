@@ -27,7 +27,7 @@ namespace RENBERIO.MisaRoWebApi.Lib.DradeRio.Lib.Checkers.Asia
             var rez = new Result { AlgorithmSource = "https://www.oecd.org/content/dam/oecd/en/topics/policy-issue-focus/aeoi/maldives-tin.pdf" };
 
             //длина
-            if (tin.Length < MinLength)
+            if (String.IsNullOrEmpty(tin) || tin.Length < MinLength)
             {
                 rez.Status = Result.StatusCode.INVALID_LENGTH;
                 return rez;
