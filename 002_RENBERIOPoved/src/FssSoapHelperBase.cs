@@ -351,10 +351,10 @@ namespace RENBERIO.Poved
             namespaceManager.AddNamespace("xenc", XmlNs.Xenc);
 
             // The decrypted body is itself a SOAP Envelope nested inside the outer one, so the
-            // method returns index 1 of the Envelope list. A reply without a nested Envelope
-            // throws at the end.
+            // method returns index 1 of the Envelope list. A reply without encrypted data, such as
+            // a plain SOAP fault, comes back as it is.
             XmlNodeList encryptedList = envelope.SelectNodes("//xenc:EncryptedData", namespaceManager);
-            if (encryptedList == null)
+            if (encryptedList.Count == 0)
             {
                 return envelope.OuterXml;
             }

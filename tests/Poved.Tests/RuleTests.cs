@@ -91,6 +91,15 @@ namespace Poved.Tests
         }
 
         [Fact]
+        public void Decrypt_ReplyWithoutEncryptedData_ComesBackAsItIs()
+        {
+            const string fault = "<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\"><soapenv:Body>" +
+                "<soapenv:Fault><faultcode>soapenv:Server</faultcode><faultstring>Нет результата</faultstring></soapenv:Fault>" +
+                "</soapenv:Body></soapenv:Envelope>";
+            Assert.Equal(fault, FssSoapHelperBase.Decrypt(fault, null));
+        }
+
+        [Fact]
         public void GetResultById_GatewayUnreachable_ErrorGivesInnerThenOuterMessage()
         {
             Init();
