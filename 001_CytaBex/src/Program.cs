@@ -167,6 +167,7 @@ namespace CytaBex
             {
                 result = new XmlDocument();
                 string s = "";
+                Func<string, string> noTags = text => text.Replace('<', '[').Replace('>', ']');
                 if (e.InnerException == null)
                 {
                     s = string.Format("<ERROR>" +
@@ -174,13 +175,13 @@ namespace CytaBex
                         ",Сообщение :\r\n{1}\r\n" +
                         ",Стек :\r\n{2}" +
                         "</ERROR>",
-                        e.Source, e.Message.Replace('<', '[').Replace('>', ']'), e.StackTrace.Replace('<', '[').Replace('>', ']'));
+                        e.Source, noTags(e.Message), noTags(e.StackTrace));
                 }
                 else
                 {
                     s = string.Format("<ERROR>{0}" +
                         ",Exeption={1}" +
-                        "</ERROR>", e.Message.Replace('<', '[').Replace('>', ']'), e.InnerException.Message.Replace('<', '[').Replace('>', ']'));
+                        "</ERROR>", noTags(e.Message), noTags(e.InnerException.Message));
                 }
                 // Every '&' becomes '-' so that an exception text holding an ampersand can still
                 // be parsed by LoadXml; '<' and '>' of the messages and the stack (Mono names a frame's
