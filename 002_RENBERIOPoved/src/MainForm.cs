@@ -289,14 +289,16 @@ namespace RENBERIO.Poved
             }
             // Ссылка - адрес caIssuers (OID 1.3.6.1.5.5.7.48.2, затем тег URI 0x86 и длина адреса);
             // однобайтовая кодировка сохраняет смещения DER, регистр адреса не меняется
+            const string caIssuersUri = "\u002B\u0006\u0001\u0005\u0005\u0007\u0030\u0002\u0086";
             string s = Encoding.GetEncoding("iso-8859-1").GetString(ext.RawData);
-             int i = s.IndexOf("\u002B\u0006\u0001\u0005\u0005\u0007\u0030\u0002\u0086", StringComparison.Ordinal);
+             int i = s.IndexOf(caIssuersUri, StringComparison.Ordinal);
              if (i == -1)
              {
                  return true;
              }
 
-             string linkCert = s.Substring(i + 10, s[i + 9]).Trim();
+             int start = i + caIssuersUri.Length + 1;
+             string linkCert = s.Substring(start, s[start - 1]).Trim();
 
             buf = null;
             try
