@@ -185,7 +185,7 @@ namespace CytaBex
                 }
                 // Every '&' becomes '-' so that an exception text holding an ampersand can still
                 // be parsed by LoadXml; '<' and '>' of the messages and the stack (Mono names a frame's
-                // module <mvid>) became '[' and ']'.
+                // module <mvid>) become '[' and ']'.
                 s = s.Replace("&", "-");
                 result.LoadXml(s);
             }
