@@ -279,12 +279,12 @@ namespace RENBERIO.Poved
             encryptedData.Type = $"{XmlNs.Xenc}Element";
             encryptedData.KeyInfo = new KeyInfo();
             // определяем алгоритм шифрования и формируем шифрованный ключ
-            GostAsymmetricAlgorithm myPublicKeyAlgorithm =
+            GostAsymmetricAlgorithm publicKeyAlgorithm =
                 (GostAsymmetricAlgorithm)encryptCert.GetPublicKeyAlgorithm();
             // The symmetric algorithm uses the provider type of encryptCert's key, so its session
             // key can be wrapped with that key below.
             using (Gost_28147_89_SymmetricAlgorithm encryptAlgorithm =
-                new Gost_28147_89_SymmetricAlgorithm(myPublicKeyAlgorithm.ProviderType))
+                new Gost_28147_89_SymmetricAlgorithm(publicKeyAlgorithm.ProviderType))
             {
                 encryptedData.EncryptionMethod =
                     new MyEncryptionMethod(encryptAlgorithm.AlgorithmName);
@@ -296,7 +296,7 @@ namespace RENBERIO.Poved
                     byte[] encryptedElement = encryptedXml.EncryptData(element, encryptAlgorithm, false);
                     // формируем зашифрованный симмритичный ключ
                     byte[] encryptedSessionKey =
-                        GostEncryptedXml.EncryptKey(encryptAlgorithm, myPublicKeyAlgorithm);
+                        GostEncryptedXml.EncryptKey(encryptAlgorithm, publicKeyAlgorithm);
                     // формируем узел EncryptedKey
                     EncryptedKey encryptedKey = new EncryptedKey();
                     // The session key is wrapped with encryptCert's public key, so only the holder
@@ -316,24 +316,24 @@ namespace RENBERIO.Poved
 
             // заменяем EncryptedData -> CipherValue
             //  результат вызова шифования в шаблоне запроса
-            string newFileGuid = result.GetElementsByTagName("X509Certificate", XmlNs.Ds)[0].InnerText;
+            string value = result.GetElementsByTagName("X509Certificate", XmlNs.Ds)[0].InnerText;
             // After the plain envelope is replaced whole, the only X509Certificate in the result
             // is myCert's from the EncryptedKey.
             encryptedNodeTemplate.GetElementsByTagName("X509Certificate", XmlNs.Ds)[0]
-                                 .InnerText = newFileGuid;
+                                 .InnerText = value;
             // In the result, the wrapped session key's CipherValue comes before the encrypted
             // envelope's, so index 0 is the key and index 1 the envelope. The template must list
             // its CipherValue elements in the same order.
-            newFileGuid = result.GetElementsByTagName("CipherValue", XmlNs.Xenc)[0].InnerText;
+            value = result.GetElementsByTagName("CipherValue", XmlNs.Xenc)[0].InnerText;
             encryptedNodeTemplate.GetElementsByTagName("CipherValue", XmlNs.Xenc)[0]
-                                 .InnerText = newFileGuid;
+                                 .InnerText = value;
             // вставляем зашифрованные вложения
             // файл вложения
-            newFileGuid =
+            value =
                 result.GetElementsByTagName("CipherValue", XmlNs.Xenc)[1].InnerText;
             // зашифрованный тег с файлом вложения
             encryptedNodeTemplate.GetElementsByTagName("CipherValue", XmlNs.Xenc)[1]
-                .InnerText = newFileGuid;
+                .InnerText = value;
 
             // Only these three values come from the encryption; everything else in the returned
             // document is the template as loaded.
