@@ -366,14 +366,14 @@ namespace RENBERIO.Poved
             foreach (XmlNode nodeEncryptedData in encryptedList)
             {
                 // Each EncryptedData element is decrypted with the key found in its own KeyInfo.
-                XmlElement encryptedData = nodeEncryptedData as XmlElement;
-                if (encryptedData != null)
+                XmlElement encryptedElement = nodeEncryptedData as XmlElement;
+                if (encryptedElement != null)
                 {
-                    EncryptedData encryptedXml = new EncryptedData();
-                    encryptedXml.LoadXml(encryptedData);
+                    EncryptedData encryptedData = new EncryptedData();
+                    encryptedData.LoadXml(encryptedElement);
 
                     // Получаем ключ расшифрования симметричного ключа
-                    SymmetricAlgorithm symmetricKey = GetDecryptionKey(encryptedXml, myCert);
+                    SymmetricAlgorithm symmetricKey = GetDecryptionKey(encryptedData, myCert);
                     // Decryption stops here when no encrypted key with X509Data is present, or
                     // when myCert's private key is not a GOST key.
                     if (symmetricKey == null)
@@ -382,9 +382,9 @@ namespace RENBERIO.Poved
                     }
                     
                     // Расшифровываем данные
-                    byte[] decryptedElement = gostEncryptedXml.DecryptData(encryptedXml, symmetricKey);
+                    byte[] decryptedElement = gostEncryptedXml.DecryptData(encryptedData, symmetricKey);
                     // Заменяем зашифрованные данные расшифрованными
-                    gostEncryptedXml.ReplaceData(encryptedData, decryptedElement);
+                    gostEncryptedXml.ReplaceData(encryptedElement, decryptedElement);
                 }
             }
 
