@@ -9,8 +9,6 @@ using System.Xml;
 using GostCryptography.Base;
 using GostCryptography.Gost_28147_89;
 using GostCryptography.Xml;
-using MyEncryptedData = System.Security.Cryptography.Xml.EncryptedData;
-using MyEncryptionMethod = System.Security.Cryptography.Xml.EncryptionMethod;
 
 namespace RENBERIO.Poved
 {
@@ -273,7 +271,7 @@ namespace RENBERIO.Poved
             XmlElement element =
                 result.GetElementsByTagName("Envelope", XmlNs.Soapenv)[0] as XmlElement;
             // формируем зашифрованный узел
-            MyEncryptedData encryptedData = new MyEncryptedData();
+            EncryptedData encryptedData = new EncryptedData();
             // Type Element means the whole element, not only its content, is replaced when the
             // data is decrypted.
             encryptedData.Type = $"{XmlNs.Xenc}Element";
@@ -287,7 +285,7 @@ namespace RENBERIO.Poved
                 new Gost_28147_89_SymmetricAlgorithm(publicKeyAlgorithm.ProviderType))
             {
                 encryptedData.EncryptionMethod =
-                    new MyEncryptionMethod(encryptAlgorithm.AlgorithmName);
+                    new EncryptionMethod(encryptAlgorithm.AlgorithmName);
                 GostEncryptedXml encryptedXml = new GostEncryptedXml();
 
                 if (element != null)
@@ -302,7 +300,7 @@ namespace RENBERIO.Poved
                     // The session key is wrapped with encryptCert's public key, so only the holder
                     // of the matching private key can read the request.
                     encryptedKey.CipherData = new CipherData(encryptedSessionKey);
-                    encryptedKey.EncryptionMethod = new MyEncryptionMethod(XmlEncGostKeyTransportUrl);
+                    encryptedKey.EncryptionMethod = new EncryptionMethod(XmlEncGostKeyTransportUrl);
                     // This X509Data, carrying myCert, is what later fills the template's
                     // X509Certificate element.
                     encryptedKey.KeyInfo.AddClause(new KeyInfoX509Data(myCert));
