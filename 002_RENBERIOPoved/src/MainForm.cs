@@ -660,21 +660,21 @@ namespace RENBERIO.Poved
         {
             try
             {
-                var req = new OkvedConfirmOpenServiceClient(IsProdGate ? "OkvedconfirmGatewayServiceServicePort" : "TestOkvedconfirmGatewayServiceServicePort");
+                var client = new OkvedConfirmOpenServiceClient(IsProdGate ? "OkvedconfirmGatewayServiceServicePort" : "TestOkvedconfirmGatewayServiceServicePort");
                 var inspector = new InspectorBehavior
                 {
                     MyCertSerial = myCertSerial,
                     FssCertSerial = fssCertSerial,
                     FssRegNum = fssRegNumber
                 };
-                req.Endpoint.Behaviors.Add(inspector);
+                client.Endpoint.Behaviors.Add(inspector);
 
                 getResultByIdResponse response = null;
 
                 try
                 {
                     Cursor.Current = Cursors.WaitCursor;
-                    response = req.getResultById(new getResultByIdRequest1(new getResultByIdRequest
+                    response = client.getResultById(new getResultByIdRequest1(new getResultByIdRequest
                     {
                         requestId = reqId,
                         systemInfo = new systemInfo

@@ -42,7 +42,7 @@ namespace RENBERIO.Poved
                     mainFileContent.Load(stream);
                 }
 
-                var req = new OkvedConfirmOpenServiceClient(isProdGate ? "OkvedconfirmGatewayServiceServicePort" : "TestOkvedconfirmGatewayServiceServicePort");
+                var client = new OkvedConfirmOpenServiceClient(isProdGate ? "OkvedconfirmGatewayServiceServicePort" : "TestOkvedconfirmGatewayServiceServicePort");
                 var inspector = new InspectorBehavior
                 {
                     MainFileContent = mainFileContent,
@@ -51,9 +51,9 @@ namespace RENBERIO.Poved
                     FssRegNum = fssRegNumber,
                     WorkFilesPath = LocalSettings.Instance.OkvedSaveWorkFiles ? LocalSettings.Instance.OkvedWorkFilesPath : null
                 };
-                req.Endpoint.Behaviors.Add(inspector);
+                client.Endpoint.Behaviors.Add(inspector);
 
-                okvedConfirmResponse response = req.confirmOkved(new okvedConfirmRequest(new okvedConfirmRequestType
+                okvedConfirmResponse response = client.confirmOkved(new okvedConfirmRequest(new okvedConfirmRequestType
                 {
                     systemInfo = new systemInfo
                     {
