@@ -155,7 +155,7 @@ namespace RENBERIO.Poved
                     Text = _modeCaption;
 
                     cbFssGateResult.Enabled = false;
-                    cbFssGateResult.SelectedIndex = PovedSettings.FssGate != "docs.fss.ru" ? 1 : 0;
+                    cbFssGateResult.SelectedIndex = PovedSettings.FssGate != Constants.FssRealGate ? 1 : 0;
                     tedSrvId.Enabled = false;
                     tedSrvId.Text = PovedSettings.RequestId;
                     meContent.Text = string.Empty;
@@ -553,7 +553,7 @@ namespace RENBERIO.Poved
                             PovedSettings.OutRequestId = String.Empty;
                             PovedSettings.OutResultState = -1;
                             PovedSettings.OutMessage = resultSend.Error;
-                            PovedSettings.OutFssGate = IsProdGate ? "docs.fss.ru" : "docs-test.fss.ru";
+                            PovedSettings.OutFssGate = IsProdGate ? Constants.FssRealGate : Constants.FssTestGate;
 
                             MessageBox.Show("Произошла ошибка при отправке отчета в СФР/ФСС:" + Environment.NewLine + Environment.NewLine + resultSend.Error,
                                 "Ошибка",
@@ -565,7 +565,7 @@ namespace RENBERIO.Poved
                             PovedSettings.OutRequestId = resultSend.TransportId;
                             PovedSettings.OutResultState = 0;
                             PovedSettings.OutMessage = string.Empty;
-                            PovedSettings.OutFssGate = IsProdGate ? "docs.fss.ru" : "docs-test.fss.ru";
+                            PovedSettings.OutFssGate = IsProdGate ? Constants.FssRealGate : Constants.FssTestGate;
 
                             MessageBox.Show("Отчет отправлен на шлюз СФР/ФСС." + Environment.NewLine +
                                 "Проверьте результат обработки Вашего документа в окне \"Сведения о документообороте с СФР/ФСС\".", 
@@ -604,7 +604,7 @@ namespace RENBERIO.Poved
                             PovedSettings.OutMessage = result.Error;
                             PovedSettings.OutRequestId = reqId;
                             PovedSettings.OutRequestStatus = string.Empty;
-                            PovedSettings.OutFssGate = IsProdGate ? "docs.fss.ru" : "docs-test.fss.ru";
+                            PovedSettings.OutFssGate = IsProdGate ? Constants.FssRealGate : Constants.FssTestGate;
 
                             tedStatusLong.Text = string.Empty;
                              meContent.Text = string.Empty;
@@ -616,7 +616,7 @@ namespace RENBERIO.Poved
                         PovedSettings.OutMessage = result.ToString();
                         PovedSettings.OutRequestId = reqId;
                         PovedSettings.OutRequestStatus = result.GetRawFssStatus();
-                        PovedSettings.OutFssGate = IsProdGate ? "docs.fss.ru" : "docs-test.fss.ru";
+                        PovedSettings.OutFssGate = IsProdGate ? Constants.FssRealGate : Constants.FssTestGate;
 
                         ApplyStatus(result);
                         break;
