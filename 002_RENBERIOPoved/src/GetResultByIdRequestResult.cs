@@ -149,9 +149,9 @@ namespace RENBERIO.Poved
         /// <summary>
         /// Overload for claim statuses, chosen by argument type.
         /// </summary>
-        private static string GetEnumDescript(enumOKVEDStatus requestStatus)
+        private static string GetEnumDescript(enumOKVEDStatus claimStatus)
         {
-            switch (requestStatus)
+            switch (claimStatus)
             {
                 case enumOKVEDStatus.REGISTERED:
                     return "Заявление зарегистрировано в СФР/ФСС";
