@@ -9,8 +9,6 @@ using System.Xml;
 using GostCryptography.Base;
 using GostCryptography.Gost_28147_89;
 using GostCryptography.Xml;
-using MyEncryptedData = System.Security.Cryptography.Xml.EncryptedData;
-using MyEncryptionMethod = System.Security.Cryptography.Xml.EncryptionMethod;
 
 namespace RENBERIO.Poved
 {
@@ -273,21 +271,21 @@ namespace RENBERIO.Poved
             XmlElement element =
                 result.GetElementsByTagName("Envelope", XmlNs.Soapenv)[0] as XmlElement;
             // формируем зашифрованный узел
-            MyEncryptedData encryptedData = new MyEncryptedData();
+            EncryptedData encryptedData = new EncryptedData();
             // Type Element means the whole element, not only its content, is replaced when the
             // data is decrypted.
             encryptedData.Type = $"{XmlNs.Xenc}Element";
             encryptedData.KeyInfo = new KeyInfo();
             // определяем алгоритм шифрования и формируем шифрованный ключ
-            GostAsymmetricAlgorithm myPublicKeyAlgorithm =
+            GostAsymmetricAlgorithm publicKeyAlgorithm =
                 (GostAsymmetricAlgorithm)encryptCert.GetPublicKeyAlgorithm();
             // The symmetric algorithm uses the provider type of encryptCert's key, so its session
             // key can be wrapped with that key below.
             using (Gost_28147_89_SymmetricAlgorithm encryptAlgorithm =
-                new Gost_28147_89_SymmetricAlgorithm(myPublicKeyAlgorithm.ProviderType))
+                new Gost_28147_89_SymmetricAlgorithm(publicKeyAlgorithm.ProviderType))
             {
                 encryptedData.EncryptionMethod =
-                    new MyEncryptionMethod(encryptAlgorithm.AlgorithmName);
+                    new EncryptionMethod(encryptAlgorithm.AlgorithmName);
                 GostEncryptedXml encryptedXml = new GostEncryptedXml();
 
                 if (element != null)
@@ -296,13 +294,13 @@ namespace RENBERIO.Poved
                     byte[] encryptedElement = encryptedXml.EncryptData(element, encryptAlgorithm, false);
                     // формируем зашифрованный симмритичный ключ
                     byte[] encryptedSessionKey =
-                        GostEncryptedXml.EncryptKey(encryptAlgorithm, myPublicKeyAlgorithm);
+                        GostEncryptedXml.EncryptKey(encryptAlgorithm, publicKeyAlgorithm);
                     // формируем узел EncryptedKey
                     EncryptedKey encryptedKey = new EncryptedKey();
                     // The session key is wrapped with encryptCert's public key, so only the holder
                     // of the matching private key can read the request.
                     encryptedKey.CipherData = new CipherData(encryptedSessionKey);
-                    encryptedKey.EncryptionMethod = new MyEncryptionMethod(XmlEncGostKeyTransportUrl);
+                    encryptedKey.EncryptionMethod = new EncryptionMethod(XmlEncGostKeyTransportUrl);
                     // This X509Data, carrying myCert, is what later fills the template's
                     // X509Certificate element.
                     encryptedKey.KeyInfo.AddClause(new KeyInfoX509Data(myCert));
@@ -316,24 +314,24 @@ namespace RENBERIO.Poved
 
             // заменяем EncryptedData -> CipherValue
             //  результат вызова шифования в шаблоне запроса
-            string newFileGuid = result.GetElementsByTagName("X509Certificate", XmlNs.Ds)[0].InnerText;
+            string value = result.GetElementsByTagName("X509Certificate", XmlNs.Ds)[0].InnerText;
             // After the plain envelope is replaced whole, the only X509Certificate in the result
             // is myCert's from the EncryptedKey.
             encryptedNodeTemplate.GetElementsByTagName("X509Certificate", XmlNs.Ds)[0]
-                                 .InnerText = newFileGuid;
+                                 .InnerText = value;
             // In the result, the wrapped session key's CipherValue comes before the encrypted
             // envelope's, so index 0 is the key and index 1 the envelope. The template must list
             // its CipherValue elements in the same order.
-            newFileGuid = result.GetElementsByTagName("CipherValue", XmlNs.Xenc)[0].InnerText;
+            value = result.GetElementsByTagName("CipherValue", XmlNs.Xenc)[0].InnerText;
             encryptedNodeTemplate.GetElementsByTagName("CipherValue", XmlNs.Xenc)[0]
-                                 .InnerText = newFileGuid;
+                                 .InnerText = value;
             // вставляем зашифрованные вложения
             // файл вложения
-            newFileGuid =
+            value =
                 result.GetElementsByTagName("CipherValue", XmlNs.Xenc)[1].InnerText;
             // зашифрованный тег с файлом вложения
             encryptedNodeTemplate.GetElementsByTagName("CipherValue", XmlNs.Xenc)[1]
-                .InnerText = newFileGuid;
+                .InnerText = value;
 
             // Only these three values come from the encryption; everything else in the returned
             // document is the template as loaded.
@@ -366,14 +364,14 @@ namespace RENBERIO.Poved
             foreach (XmlNode nodeEncryptedData in encryptedList)
             {
                 // Each EncryptedData element is decrypted with the key found in its own KeyInfo.
-                XmlElement encryptedData = nodeEncryptedData as XmlElement;
-                if (encryptedData != null)
+                XmlElement encryptedElement = nodeEncryptedData as XmlElement;
+                if (encryptedElement != null)
                 {
-                    EncryptedData encryptedXml = new EncryptedData();
-                    encryptedXml.LoadXml(encryptedData);
+                    EncryptedData encryptedData = new EncryptedData();
+                    encryptedData.LoadXml(encryptedElement);
 
                     // Получаем ключ расшифрования симметричного ключа
-                    SymmetricAlgorithm symmetricKey = GetDecryptionKey(encryptedXml, myCert);
+                    SymmetricAlgorithm symmetricKey = GetDecryptionKey(encryptedData, myCert);
                     // Decryption stops here when no encrypted key with X509Data is present, or
                     // when myCert's private key is not a GOST key.
                     if (symmetricKey == null)
@@ -382,9 +380,9 @@ namespace RENBERIO.Poved
                     }
                     
                     // Расшифровываем данные
-                    byte[] decryptedElement = gostEncryptedXml.DecryptData(encryptedXml, symmetricKey);
+                    byte[] decryptedElement = gostEncryptedXml.DecryptData(encryptedData, symmetricKey);
                     // Заменяем зашифрованные данные расшифрованными
-                    gostEncryptedXml.ReplaceData(encryptedData, decryptedElement);
+                    gostEncryptedXml.ReplaceData(encryptedElement, decryptedElement);
                 }
             }
 
