@@ -14,7 +14,7 @@ namespace MisaRo.Lib.Checkers
         {
             var rez = new Result { AlgorithmSource = "https://www.oecd.org/content/dam/oecd/en/topics/policy-issue-focus/aeoi/samoa-tin.pdf", Status = Result.StatusCode.VALID };
 
-            if (tin.Length < 5)
+            if (tin.Length < MinLenght)
             {
                 rez.Status = Result.StatusCode.INVALID_LENGTH;
                 return rez;

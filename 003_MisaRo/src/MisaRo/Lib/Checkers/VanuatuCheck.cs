@@ -22,7 +22,7 @@ namespace MisaRo.Lib.Checkers
                 Status = Result.StatusCode.VALID
             };
 
-            if (tin.Length != 6)
+            if (tin.Length != Lenght)
             {
                 rez.Status = Result.StatusCode.INVALID_LENGTH;
                 return rez;
