@@ -38,7 +38,7 @@ namespace MisaRo.Lib.Checkers
             {
                 // Only 'F' (index 0) reaches "2" through ind < 2; every other listed letter except
                 // 'E' gives "1".
-                rez.TaxPayerType = ind < 2 ? "2" : "1";
+                rez.TaxPayerType = ind < 2 ? Constants.Individ : Constants.Entity;
             }
             return Regex.IsMatch(tinClear, _pattern);
         }

@@ -54,7 +54,7 @@ namespace MisaRo.Lib.Checkers
                     {
                         // The type is set even when a later character is not a digit, so a failed
                         // result can still carry it.
-                        rez.TaxPayerType = "2";
+                        rez.TaxPayerType = Constants.Individ;
                         result = tin.All(c => char.IsDigit(c));
                         break;
                     }
@@ -62,7 +62,7 @@ namespace MisaRo.Lib.Checkers
                 case "30":
                 case "33":
                     {
-                        rez.TaxPayerType = "1";
+                        rez.TaxPayerType = Constants.Entity;
                         result = tin.All(c => char.IsDigit(c));
                         break;
                     }

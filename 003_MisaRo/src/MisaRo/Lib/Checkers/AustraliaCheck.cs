@@ -36,7 +36,7 @@ namespace MisaRo.Lib.Checkers
 
             // Only ABNs, which are tagged as type "1", reach the checksum; TFNs stop after the
             // structure check.
-            if (rez.TaxPayerType == "1")
+            if (rez.TaxPayerType == Constants.Entity)
             {
                 /* #################### Validation sintax of TIN  ###################### */
 
@@ -86,7 +86,7 @@ namespace MisaRo.Lib.Checkers
 
                     if (result)
                     {
-                        rez.TaxPayerType = "1";
+                        rez.TaxPayerType = Constants.Entity;
                     }
                     break;
 

@@ -44,12 +44,12 @@ namespace MisaRo.Lib.Checkers
             // If length is 10, finish
             if (tin.Length == 10)
             {
-                res.TaxPayerType = "1";
+                res.TaxPayerType = Constants.Entity;
             }
             // If length is = 11 -> check for pattern
             else if (tin.Length == 11)
             {
-                res.TaxPayerType = "2";
+                res.TaxPayerType = Constants.Individ;
                 if (!IsFollowPattern(tin, Pattern))
                 {
                     res.Status = MisaRo.Lib.Classes.Result.StatusCode.INVALID_PATTERN;

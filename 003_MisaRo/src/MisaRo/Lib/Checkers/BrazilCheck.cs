@@ -49,12 +49,12 @@ namespace MisaRo.Lib.Checkers
             switch (clearTin.Length)
             {
                 case 11:
-                    rez.TaxPayerType = "2";
+                    rez.TaxPayerType = Constants.Individ;
                     result = clearTin.All(c => char.IsDigit(c));
                     break;
 
                 case 14:
-                    rez.TaxPayerType = "1";
+                    rez.TaxPayerType = Constants.Entity;
                     // A company number typed without separators fails here even though the length
                     // check passed.
                     result = Regex.IsMatch(tin, Pattern);

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using MisaRo.Lib.Classes;
 
 namespace MisaRo.Lib.Checkers
 {
@@ -35,7 +36,7 @@ namespace MisaRo.Lib.Checkers
             // Numeric id
             if (tin.Length == 9)
             {
-                res.TaxPayerType = "1";
+                res.TaxPayerType = Constants.Entity;
                 if (tin.Any(c => !Char.IsDigit(c)))
                 {
                     res.Status = MisaRo.Lib.Classes.Result.StatusCode.INVALID_PATTERN;
@@ -45,7 +46,7 @@ namespace MisaRo.Lib.Checkers
             // EGN for person
             else if (tin.Length == 10)
             {
-                res.TaxPayerType = "2";
+                res.TaxPayerType = Constants.Individ;
                 if (!IsFollowPattern(tin, Pattern))
                 {
                     res.Status = MisaRo.Lib.Classes.Result.StatusCode.INVALID_PATTERN;

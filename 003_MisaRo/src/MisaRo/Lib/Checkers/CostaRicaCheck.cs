@@ -49,7 +49,7 @@ namespace MisaRo.Lib.Checkers
                 case 12:
                     // The type is set before the digit test, so a failed pattern can still carry
                     // it.
-                    rez.TaxPayerType = "2";
+                    rez.TaxPayerType = Constants.Individ;
                     result = tin.All(c => Char.IsDigit(c));
                     break;
 

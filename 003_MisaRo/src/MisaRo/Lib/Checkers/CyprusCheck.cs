@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MisaRo.Lib.Classes;
 
 namespace MisaRo.Lib.Checkers
 {
@@ -54,7 +55,7 @@ namespace MisaRo.Lib.Checkers
                 }
                 // A first digit of 0 or 9 gives taxpayer type "2", any other except 6 gives "1";
                 // numbers starting with 6 get no type.
-                res.TaxPayerType = tin.First() == '0' || tin.First() == '9' ? "2" : "1";
+                res.TaxPayerType = tin.First() == '0' || tin.First() == '9' ? Constants.Individ : Constants.Entity;
             }
 
             res.Status = MisaRo.Lib.Classes.Result.StatusCode.VALID;

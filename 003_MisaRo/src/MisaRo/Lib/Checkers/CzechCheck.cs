@@ -1,4 +1,5 @@
 using System;
+using MisaRo.Lib.Classes;
 
 namespace MisaRo.Lib.Checkers
 {
@@ -45,13 +46,13 @@ namespace MisaRo.Lib.Checkers
             // as a person, never as an entity.
             if (IsFollowCzechPatternIndi(tin))
             {
-                res.TaxPayerType = "2";
-                res.Gender = IsFemale ? "2" : "1";
+                res.TaxPayerType = Constants.Individ;
+                res.Gender = IsFemale ? Constants.Female : Constants.Male;
                 res.BornDate = Borndate.ToString("dd.MM.yyyy");
             }
             else if (IsFollowPattern(tin, PatternEnti))
             {
-                res.TaxPayerType = "1";
+                res.TaxPayerType = Constants.Entity;
             }
             else
             {

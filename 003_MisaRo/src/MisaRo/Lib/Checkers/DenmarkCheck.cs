@@ -1,3 +1,5 @@
+using MisaRo.Lib.Classes;
+
 namespace MisaRo.Lib.Checkers
 {
     /// <summary>
@@ -31,11 +33,11 @@ namespace MisaRo.Lib.Checkers
 
             if (IsFollowPattern(tin, PatternInd))
             {
-                res.TaxPayerType = "2";
+                res.TaxPayerType = Constants.Individ;
             }
             else if (IsFollowPattern(tin, PatternEnt))
             {
-                res.TaxPayerType = "1";
+                res.TaxPayerType = Constants.Entity;
             }
             else
             {

@@ -105,7 +105,7 @@ namespace MisaRo.Lib.Checkers
             {
                 case '6':
                     //Entity
-                    rez.TaxPayerType = "1";
+                    rez.TaxPayerType = Constants.Entity;
                     // Eight weights are applied to the first eight digits, and the result is
                     // compared with the ninth digit (index 8).
                     var entityRemainder = Check.ModuleN(tin, _EntityCoefs, 11);
@@ -118,7 +118,7 @@ namespace MisaRo.Lib.Checkers
                     return foreignRemainder == int.Parse(tin[9].ToString());
                 default:
                     //Individual Resident
-                    rez.TaxPayerType = "2";
+                    rez.TaxPayerType = Constants.Individ;
                     int sum = 0;
                     for (int i = 0; i < _IndividCoefs.Length; i++)
                     {

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using MisaRo.Lib.Classes;
 
 namespace MisaRo.Lib.Checkers
 {
@@ -78,12 +79,12 @@ namespace MisaRo.Lib.Checkers
             bool validRezStr = false;
             if (tin.Length == 8)
             {
-                rez.TaxPayerType = "1";
+                rez.TaxPayerType = Constants.Entity;
                 validRezStr = tin.All(c => Char.IsDigit(c));
             }
             else if (tin.Length == 11)
             {
-                rez.TaxPayerType = "2";
+                rez.TaxPayerType = Constants.Individ;
                 validRezStr = tin.All(c => Char.IsDigit(c));
 
                 if (validRezStr)
@@ -119,7 +120,7 @@ namespace MisaRo.Lib.Checkers
                     {
                         rez.BornDate = d.ToString("dd.MM.yyyy");
                         // An odd leading digit is male ("1") and an even one female ("2").
-                        rez.Gender = int.Parse(tin.Substring(0, 1)) % 2 == 0 ? "2" : "1";
+                        rez.Gender = int.Parse(tin.Substring(0, 1)) % 2 == 0 ? Constants.Female : Constants.Male;
                     }
                 }
             }

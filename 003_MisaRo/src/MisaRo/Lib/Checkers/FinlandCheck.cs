@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
+using MisaRo.Lib.Classes;
 
 namespace MisaRo.Lib.Checkers
 {
@@ -131,13 +132,13 @@ namespace MisaRo.Lib.Checkers
                 validRezStr = DateTime.TryParseExact(tin.Substring(0, 2) + MM + yy, "ddMMyyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out d) && Regex.IsMatch(tin, PatternIndividual);
                 if (validRezStr)
                 {
-                    rez.TaxPayerType = "2";
+                    rez.TaxPayerType = Constants.Individ;
                     rez.BornDate = d.ToString("dd.MM.yyyy");
                 }
             }
             else if (tin.Length == 9)
             {
-                rez.TaxPayerType = "1";
+                rez.TaxPayerType = Constants.Entity;
                 validRezStr = Regex.IsMatch(tin, PatternEntitie);
             }
             return validRezStr;

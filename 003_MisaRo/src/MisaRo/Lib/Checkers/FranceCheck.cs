@@ -1,3 +1,5 @@
+using MisaRo.Lib.Classes;
+
 namespace MisaRo.Lib.Checkers
 {
     /// <summary>
@@ -29,11 +31,11 @@ namespace MisaRo.Lib.Checkers
 
             if (IsFollowPattern(tin, PatternIndi))
             {
-                res.TaxPayerType = "2";
+                res.TaxPayerType = Constants.Individ;
             }
             else if (IsFollowPattern(tin, PatternEnti))
             {
-                res.TaxPayerType = "1";
+                res.TaxPayerType = Constants.Entity;
             }
             else
             {

@@ -29,7 +29,7 @@ namespace MisaRo.Lib.Checkers
             // pattern.
             if (IsFollowPattern(tin, PatternIndi))
             {
-                rez.TaxPayerType = "2";
+                rez.TaxPayerType = Constants.Individ;
 
                 // First 6 digit describe "ddmmyy" format.
                 var date = ParseForDate(tin.Substring(0, 6), "ddMMyy");
@@ -44,7 +44,7 @@ namespace MisaRo.Lib.Checkers
             }
             else if (IsFollowPattern(tin, PatternEnti))
             {
-                rez.TaxPayerType = "1";
+                rez.TaxPayerType = Constants.Entity;
             }
             else
             {

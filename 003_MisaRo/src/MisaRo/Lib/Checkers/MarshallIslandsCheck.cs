@@ -34,11 +34,11 @@ namespace MisaRo.Lib.Checkers
             // this branch runs first.
             if (IsFollowPattern(tin, PatternIndi))
             {
-                rez.TaxPayerType = "2";
+                rez.TaxPayerType = Constants.Individ;
             }
             else if (IsFollowPattern(tin, PatternEnti))
             {
-                rez.TaxPayerType = "1";
+                rez.TaxPayerType = Constants.Entity;
             }           
             else
             {

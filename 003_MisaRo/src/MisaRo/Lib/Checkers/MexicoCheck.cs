@@ -38,7 +38,7 @@ namespace MisaRo.Lib.Checkers
                 return rez;
             }
 
-            rez.TaxPayerType = tin.Length == Lenght12 ? "1" : "2";
+            rez.TaxPayerType = tin.Length == Lenght12 ? Constants.Entity : Constants.Individ;
 
             return rez;
         }

@@ -44,7 +44,7 @@ namespace MisaRo.Lib.Checkers
             }
 
             // Eight- and nine-digit numbers are typed "2", twelve-digit ones "1".
-            rez.TaxPayerType = tin.Length == Lenght8 || tin.Length == Lenght9 ? "2" : "1";
+            rez.TaxPayerType = tin.Length == Lenght8 || tin.Length == Lenght9 ? Constants.Individ : Constants.Entity;
 
             return rez;
         }

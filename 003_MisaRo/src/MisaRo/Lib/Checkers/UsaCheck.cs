@@ -63,7 +63,7 @@ namespace MisaRo.Lib.Checkers
                     }
                     else
                     {
-                        rez.TaxPayerType = "1";
+                        rez.TaxPayerType = Constants.Entity;
                         result = true;
                     }
                 }
@@ -79,7 +79,7 @@ namespace MisaRo.Lib.Checkers
                     }
                     else
                     {
-                        rez.TaxPayerType = "2";
+                        rez.TaxPayerType = Constants.Individ;
                         result = true;
                     }
                 }
@@ -87,7 +87,7 @@ namespace MisaRo.Lib.Checkers
                 // Validation rules for ITIN #############################
                 else if (Regex.IsMatch(tin, _patternItin))
                 {
-                    rez.TaxPayerType = "2";
+                    rez.TaxPayerType = Constants.Individ;
                     result = true;
                 }
             }

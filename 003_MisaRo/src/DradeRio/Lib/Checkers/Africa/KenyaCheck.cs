@@ -34,9 +34,9 @@ namespace DradeRio.Lib.Checkers.Africa
             // The leading letter sets the type: P gives "1", A gives "2", and other letters pass
             // without a type.
             if (tin.First() == 'P')
-                rez.TaxPayerType = "1";
+                rez.TaxPayerType = Constants.Entity;
             else if (tin.First() == 'A')
-                rez.TaxPayerType = "2";
+                rez.TaxPayerType = Constants.Individ;
             return rez;
         }
     }

@@ -33,7 +33,7 @@ namespace DradeRio.Lib.Checkers.Africa
             // Ten digits match JTB and set type "2". A FIRS number must end in 0001 and leaves the
             // type unset.
             if (IsFollowPattern(tin, PatternJtb))
-                rez.TaxPayerType = "2";
+                rez.TaxPayerType = Constants.Individ;
             else if (!IsFollowPattern(tin, PatternFirs))
             {
                 rez.Status = Result.StatusCode.INVALID_PATTERN;

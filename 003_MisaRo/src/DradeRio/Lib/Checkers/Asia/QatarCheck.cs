@@ -31,7 +31,7 @@ namespace DradeRio.Lib.Checkers.Asia
             // A QFCA number such as "T12345" sets type "1". A GTA number such as "5123456789" is
             // valid and leaves the type unset.
             if (IsFollowPattern(tin, PatternQfca))
-                rez.TaxPayerType = "1";
+                rez.TaxPayerType = Constants.Entity;
             else if (!IsFollowPattern(tin, PatternGta))
             {
                 rez.Status = Result.StatusCode.INVALID_PATTERN;

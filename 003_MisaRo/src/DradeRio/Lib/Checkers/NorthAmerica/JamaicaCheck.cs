@@ -33,9 +33,9 @@ namespace DradeRio.Lib.Checkers.NorthAmerica
             // The first digit sets the type: 0 gives "1", 1 gives "2", and any other digit leaves
             // the type unset while the number stays valid.
             if (tin[0] == '0')
-                rez.TaxPayerType = "1";
+                rez.TaxPayerType = Constants.Entity;
             else if (tin[0] == '1')
-                rez.TaxPayerType = "2";
+                rez.TaxPayerType = Constants.Individ;
             return rez;
         }
     }

@@ -46,12 +46,12 @@ namespace DradeRio.Lib.Checkers.NorthAmerica
         {
             if (IsFollowPattern(tin, PatternInd))
             {
-                rez.TaxPayerType = "2";
+                rez.TaxPayerType = Constants.Individ;
                 return true;
             }
             else if (IsFollowPattern(tin, PatternEnt))
             {
-                rez.TaxPayerType = "1";
+                rez.TaxPayerType = Constants.Entity;
                 return true;
             }
             else if (IsFollowPattern(tin, PatternCommon))

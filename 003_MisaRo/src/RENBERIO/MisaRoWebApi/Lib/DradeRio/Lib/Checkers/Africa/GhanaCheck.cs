@@ -70,11 +70,11 @@ namespace RENBERIO.MisaRoWebApi.Lib.DradeRio.Lib.Checkers.Africa
                 var fl = tin.Substring(0, 3);
                 if (fl == "P00")
                 {
-                    rez.TaxPayerType = "2";
+                    rez.TaxPayerType = Constants.Individ;
                 }
                 else if (fl == "C00" || fl == "G00" || fl == "Q00" || fl == "V00")
                 {
-                    rez.TaxPayerType = "1";
+                    rez.TaxPayerType = Constants.Entity;
                 }
             }
             else if (tin.Length == LengthGhanacardPin)
@@ -84,7 +84,7 @@ namespace RENBERIO.MisaRoWebApi.Lib.DradeRio.Lib.Checkers.Africa
                     return false;
                 }
                 // A card PIN is always typed as an individual.
-                rez.TaxPayerType = "2";
+                rez.TaxPayerType = Constants.Individ;
             }
             return true;
         }

@@ -42,9 +42,9 @@ namespace RENBERIO.MisaRoWebApi.Lib.DradeRio.Lib.Checkers.NorthAmerica
             // The pattern allows only '1' or '2' first, so one of these branches always sets the
             // type.
             if (tin[0] == '1')
-                rez.TaxPayerType = "2";
+                rez.TaxPayerType = Constants.Individ;
             else if (tin[0] == '2')
-                rez.TaxPayerType = "1";
+                rez.TaxPayerType = Constants.Entity;
             rez.Status = Result.StatusCode.VALID;
 
             return rez;

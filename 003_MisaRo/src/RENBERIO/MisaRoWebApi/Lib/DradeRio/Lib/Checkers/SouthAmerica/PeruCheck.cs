@@ -29,11 +29,11 @@ namespace RENBERIO.MisaRoWebApi.Lib.DradeRio.Lib.Checkers.SouthAmerica
             }
             else if(tin.Substring(0,2)=="20")
             {
-                res.TaxPayerType = "1";
+                res.TaxPayerType = Constants.Entity;
             }
             else
             {
-                res.TaxPayerType = "2";
+                res.TaxPayerType = Constants.Individ;
             }
 
             return res;
