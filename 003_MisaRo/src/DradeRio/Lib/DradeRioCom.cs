@@ -43,7 +43,7 @@ namespace DradeRio.Lib
 
                 // A three-digit code is taken as the numeric country code as it stands; the letter
                 // forms are mapped to it below.
-                if ((country.Length == 3))
+                if (country.Length == 3)
                 {
                     if (country.All(a => Char.IsDigit(a)))
                     {
@@ -51,7 +51,7 @@ namespace DradeRio.Lib
                     }
                 }
 
-                if ((country.Length == 3))
+                if (country.Length == 3)
                 {
                     if (country.All(a => Char.IsLetter(a)))
                     {
@@ -59,7 +59,7 @@ namespace DradeRio.Lib
                     }
                 }
 
-                if ((country.Length == 2))
+                if (country.Length == 2)
                 {
                     if (country.All(a => Char.IsLetter(a)))
                     {
@@ -122,7 +122,7 @@ namespace DradeRio.Lib
                 // error is not reported for such jurisdictions.
                 if (!string.IsNullOrEmpty(tin) && checkRes.NotProvideTin)
                 {
-                    outMsg = $"Юрисдикция не предоставляет TIN";
+                    outMsg = "Юрисдикция не предоставляет TIN";
                 }
 
                 if (String.IsNullOrEmpty(outMsg))
@@ -214,7 +214,7 @@ namespace DradeRio.Lib
 
                 string countryCode = null;
 
-                if ((country.Length == 3))
+                if (country.Length == 3)
                 {
                     if (country.All(a => Char.IsDigit(a)))
                     {
@@ -222,7 +222,7 @@ namespace DradeRio.Lib
                     }
                 }
 
-                if ((country.Length == 3))
+                if (country.Length == 3)
                 {
                     if (country.All(a => Char.IsLetter(a)))
                     {
@@ -230,7 +230,7 @@ namespace DradeRio.Lib
                     }
                 }
 
-                if ((country.Length == 2))
+                if (country.Length == 2)
                 {
                     if (country.All(a => Char.IsLetter(a)))
                     {
@@ -287,7 +287,7 @@ namespace DradeRio.Lib
 
                 if (!string.IsNullOrEmpty(tin) && checkRes.NotProvideTin)
                 {
-                    outMsg = $"Юрисдикция не предоставляет TIN";
+                    outMsg = "Юрисдикция не предоставляет TIN";
                 }
 
                 if (String.IsNullOrEmpty(outMsg))

@@ -40,8 +40,7 @@ namespace MisaRo.Lib.Checkers
         /// </summary>
         private bool IsValidStruct(string tin)
         {
-            var result = tin.All(c => char.IsDigit(c));
-            return result;
+            return tin.All(c => char.IsDigit(c));
         }
     }
 }

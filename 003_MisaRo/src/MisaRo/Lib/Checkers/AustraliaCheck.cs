@@ -70,8 +70,7 @@ namespace MisaRo.Lib.Checkers
                 tinSum += weights[i] * int.Parse(tinClear[i].ToString());
             }
 
-            var tinMod = tinSum % modul;
-            return tinMod == 0;
+            return tinSum % modul == 0;
         }
 
         private bool IsFollowStructure(string tin, string tinClear, Result rez)

@@ -80,14 +80,12 @@ namespace MisaRo.Lib.Checkers
                 verificator = modulo.ToString();
             }
                        
-            var result = tin.Last() == verificator.Last();
-            return result;
+            return tin.Last() == verificator.Last();
         }
 
         private bool IsValidStruct(string tin)
         {
-            var result = Regex.IsMatch(tin, _pattern);
-            return result;
+            return Regex.IsMatch(tin, _pattern);
         }
     }
 }

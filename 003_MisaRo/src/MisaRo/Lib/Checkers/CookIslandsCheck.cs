@@ -39,8 +39,7 @@ namespace MisaRo.Lib.Checkers
 
         private bool IsValidStruct(string tin)
         {
-            var result = tin.All(c => char.IsDigit(c));
-            return result;
+            return tin.All(c => char.IsDigit(c));
         }
     }
 }

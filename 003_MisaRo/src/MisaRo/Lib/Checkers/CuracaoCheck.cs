@@ -41,8 +41,7 @@ namespace MisaRo.Lib.Checkers
         /// </summary>
         private bool IsValidStruct(string tin)
         {
-            var result = tin.All(c => char.IsDigit(c));
-            return result;
+            return tin.All(c => char.IsDigit(c));
         }
     }
 }

@@ -87,10 +87,10 @@ namespace MisaRo.Lib.Checkers
         /// <returns></returns>
         private bool IsFollowRules(string tin)
         {
-            int d = OddOrEven(tin.Substring(0, 8), false).Aggregate(0, (o, a) => o = o + a);
+            int d = OddOrEven(tin.Substring(0, 8), false).Aggregate(0, (o, a) => o + a);
             // The names look swapped: isEven true selects 1-based positions 1, 3, 5, 7, the ones
             // mapped through correspondents.
-            int q = OddOrEven(tin.Substring(0, 8), true).Aggregate(0, (o, a) => o = o + correspondents[a]);
+            int q = OddOrEven(tin.Substring(0, 8), true).Aggregate(0, (o, a) => o + correspondents[a]);
 
             // The remainder plus 65 is compared with the ninth character's code, so remainder 0
             // requires 'A' and remainder 25 requires 'Z'.

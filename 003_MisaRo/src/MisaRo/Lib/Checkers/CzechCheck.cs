@@ -87,8 +87,7 @@ namespace MisaRo.Lib.Checkers
         {
             bool validApbd = true;
             IsFemale = false;
-            bool isValidRegEx = IsFollowPattern(tin, PatternIndi);
-            if (!isValidRegEx) return isValidRegEx;
+            if (!IsFollowPattern(tin, PatternIndi)) return false;
 
             int year = int.Parse(tin.Substring(0, 2));
             int month = int.Parse(tin.Substring(2, 2));

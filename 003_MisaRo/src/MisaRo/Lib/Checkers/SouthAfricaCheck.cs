@@ -39,9 +39,7 @@ namespace MisaRo.Lib.Checkers
         /// </summary>
         private bool IsValidStruct(string tin, Result rez)
         {
-            var first = tin.All(c => char.IsDigit(c));
-            var second = _prefixChars.Contains(tin[0]);
-            return (first && second);
+            return tin.All(c => char.IsDigit(c)) && _prefixChars.Contains(tin[0]);
         }
     }
 }
