@@ -73,28 +73,13 @@ namespace MisaRo.Lib.Checkers
         {
             // The first ten digits can exceed int range, so uint is used; a leading digit of 1-3
             // keeps the value below 4000000000.
-            uint b = uint.Parse(tin.Substring(0, 10));
-            int a = 0;
-            uint r = b % 511;
+            uint number = uint.Parse(tin.Substring(0, 10));
+            uint remainder = number % 511;
             // The remainder is 0-510 and is compared with all of the last three digits as a number,
             // so a remainder of 7 matches only a suffix of 007.
-            if (r < 100)
-            {
-                if (r < 10)
-                {
-                    a = int.Parse(tin.Substring(10, 3));
-                }
-                else
-                {
-                    a = int.Parse(tin.Substring(10, 3));
-                }
-            }
-            else
-            {
-                a = int.Parse(tin.Substring(10, 3));
-            }
+            int checkNumber = int.Parse(tin.Substring(10, 3));
 
-            return r == (long)a;
+            return remainder == checkNumber;
         }
 
     }
