@@ -87,31 +87,31 @@ namespace MisaRo.Lib.Checkers
         /// <returns></returns>
         private bool IsFollowRules(string tin)
         {
-            int d = OddOrEven(tin.Substring(0, 8), false).Aggregate(0, (o, a) => o + a);
-            // The names look swapped: isEven true selects 1-based positions 1, 3, 5, 7, the ones
-            // mapped through correspondents.
-            int q = OddOrEven(tin.Substring(0, 8), true).Aggregate(0, (o, a) => o + correspondents[a]);
+            int evenSum = OddOrEven(tin.Substring(0, 8), false).Aggregate(0, (o, a) => o + a);
+            // oddPositions true selects the 1-based positions 1, 3, 5, 7, the ones mapped through
+            // correspondents.
+            int oddSum = OddOrEven(tin.Substring(0, 8), true).Aggregate(0, (o, a) => o + correspondents[a]);
 
             // The remainder plus 65 is compared with the ninth character's code, so remainder 0
             // requires 'A' and remainder 25 requires 'Z'.
-            return ((d + q) % 26) + 65 == tin.Substring(8).First();
+            return ((evenSum + oddSum) % 26) + 65 == tin.Substring(8).First();
         }
 
         /// <summary>
-        /// Returns the digits at odd 1-based positions when isEven is true, and at even positions
-        /// when it is false.
+        /// Returns the digits at odd 1-based positions when oddPositions is true, and at even
+        /// positions when it is false.
         /// </summary>
-        private int[] OddOrEven(string str, bool isEven)
+        private int[] OddOrEven(string str, bool oddPositions)
         {
-            List<int> newNum = new List<int>();
+            List<int> digits = new List<int>();
             for (int i = 1; i <= str.Length; i++)
             {
-                if ((i & 1) == Convert.ToInt16(isEven))
+                if ((i & 1) == Convert.ToInt16(oddPositions))
                 {
-                    newNum.Add(int.Parse(str[i - 1].ToString()));
+                    digits.Add(int.Parse(str[i - 1].ToString()));
                 }
             }
-            return newNum.ToArray();
+            return digits.ToArray();
         }
 
     }
