@@ -85,7 +85,7 @@ namespace MisaRo.Lib.Checkers
         /// <param name="tin"></param>
         private bool IsFollowCzechPatternIndi(string tin)
         {
-            bool validApbd = true;
+            bool validDate = true;
             IsFemale = false;
             if (!IsFollowPattern(tin, PatternIndi)) return false;
 
@@ -132,10 +132,10 @@ namespace MisaRo.Lib.Checkers
             }
             catch
             {
-                validApbd = false;
+                validDate = false;
             }
 
-            return validApbd;
+            return validDate;
         }
 
     }

@@ -13,9 +13,9 @@ namespace MisaRo.Lib.Checkers
             var rez = new Result { AlgorithmSource = "https://www.oecd.org/content/dam/oecd/en/topics/policy-issue-focus/aeoi/georgia-tin.pdf" };
 
             // для теста
-            var tmp = Check.RemoveChars(tin, " !\"#$%&'()*+,-./:;<=>?@[\\]^_`{|}~¦№¤");
+            var tinClear = Check.RemoveChars(tin, " !\"#$%&'()*+,-./:;<=>?@[\\]^_`{|}~¦№¤");
 
-            if (tmp.Length != 9 && tmp.Length != 11)
+            if (tinClear.Length != 9 && tinClear.Length != 11)
             {
                 rez.Status = Result.StatusCode.INVALID_LENGTH;
                 return rez;
@@ -23,7 +23,7 @@ namespace MisaRo.Lib.Checkers
 
             rez.Steps++;
 
-            if (!IsValidStruct(tmp, rez))
+            if (!IsValidStruct(tinClear, rez))
             {
                 rez.Status = Result.StatusCode.INVALID_PATTERN;
                 return rez;

@@ -87,16 +87,16 @@ namespace MisaRo.Lib.Checkers
                     // example, "900115" with '1' gives 15011990, which is 15.01.1990. An
                     // impossible date fails the parse and makes the result false, although Gender
                     // is already set.
-                    var dataBorn =
+                    var bornDateParsed =
                         DateTime.TryParseExact(tinClear.Substring(4, 2) + month + century, "ddMMyyyy",
                             System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var d);
 
-                    if (dataBorn)
+                    if (bornDateParsed)
                     {
                         rez.BornDate = d.ToString("dd.MM.yyyy");
                     }
 
-                    result = dataBorn && Regex.IsMatch(tinClear, PatternI);
+                    result = bornDateParsed && Regex.IsMatch(tinClear, PatternI);
 
                     if (result) rez.TaxPayerType = Constants.Individ;
                 }

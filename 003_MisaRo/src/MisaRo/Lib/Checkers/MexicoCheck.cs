@@ -53,7 +53,7 @@ namespace MisaRo.Lib.Checkers
             if (result)
             {
                 var year = string.Empty;
-                var mouth = string.Empty;
+                var month = string.Empty;
                 var day = string.Empty;
 
                 // Substring always returns 6 characters here, because the pattern already fixed
@@ -62,14 +62,14 @@ namespace MisaRo.Lib.Checkers
                 if (holderBorn.Length == 6)
                 {
                     year = holderBorn.Substring(0, 2);
-                    mouth = holderBorn.Substring(2, 2);
+                    month = holderBorn.Substring(2, 2);
                     day = holderBorn.Substring(4, 2);
 
                     // The current culture's calendar resolves the two digit year, so "850101"
                     // normally gives 1985. A date that does not exist, such as month 13, fails the
                     // whole check.
                     var success = DateTime.TryParseExact(
-                        year + mouth + day,
+                        year + month + day,
                         "yyMMdd",
                         CultureInfo.CurrentCulture, DateTimeStyles.None, out DateTime date);
 

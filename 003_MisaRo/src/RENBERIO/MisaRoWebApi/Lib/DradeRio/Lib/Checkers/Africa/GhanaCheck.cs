@@ -67,12 +67,12 @@ namespace RENBERIO.MisaRoWebApi.Lib.DradeRio.Lib.Checkers.Africa
                 }
                 // The pattern permits only the five prefixes, so one of the two branches always
                 // sets the type.
-                var fl = tin.Substring(0, 3);
-                if (fl == "P00")
+                var prefix = tin.Substring(0, 3);
+                if (prefix == "P00")
                 {
                     rez.TaxPayerType = Constants.Individ;
                 }
-                else if (fl == "C00" || fl == "G00" || fl == "Q00" || fl == "V00")
+                else if (prefix == "C00" || prefix == "G00" || prefix == "Q00" || prefix == "V00")
                 {
                     rez.TaxPayerType = Constants.Entity;
                 }
