@@ -3,8 +3,7 @@ using MisaRo.Lib.Classes;
 namespace MisaRo.Lib.Checkers
 {
     /// <summary>
-    /// Marks the Cayman Islands as issuing no TIN, so only an empty input passes, assuming
-    /// IsFollowLength compares the input length with the given value.
+    /// Marks the Cayman Islands as issuing no TIN, so only an empty input passes.
     /// </summary>
     public class CaymanIslandsCheck : Check, ICheck
     {
