@@ -36,7 +36,7 @@ namespace MisaRo.Lib.Checkers
 
             // Only ABNs, which are tagged as type "1", reach the checksum; TFNs stop after the
             // structure check.
-            if (rez.TaxPayerType == "1")
+            if (rez.TaxPayerType == Constants.Entity)
             {
                 /* #################### Validation sintax of TIN  ###################### */
 
@@ -70,8 +70,7 @@ namespace MisaRo.Lib.Checkers
                 tinSum += weights[i] * int.Parse(tinClear[i].ToString());
             }
 
-            var tinMod = tinSum % modul;
-            return tinMod == 0;
+            return tinSum % modul == 0;
         }
 
         private bool IsFollowStructure(string tin, string tinClear, Result rez)
@@ -86,7 +85,7 @@ namespace MisaRo.Lib.Checkers
 
                     if (result)
                     {
-                        rez.TaxPayerType = "1";
+                        rez.TaxPayerType = Constants.Entity;
                     }
                     break;
 

@@ -1,4 +1,5 @@
 using System;
+using MisaRo.Lib.Classes;
 
 namespace MisaRo.Lib.Checkers
 {
@@ -45,13 +46,13 @@ namespace MisaRo.Lib.Checkers
             // as a person, never as an entity.
             if (IsFollowCzechPatternIndi(tin))
             {
-                res.TaxPayerType = "2";
-                res.Gender = IsFemale ? "2" : "1";
+                res.TaxPayerType = Constants.Individ;
+                res.Gender = IsFemale ? Constants.Female : Constants.Male;
                 res.BornDate = Borndate.ToString("dd.MM.yyyy");
             }
             else if (IsFollowPattern(tin, PatternEnti))
             {
-                res.TaxPayerType = "1";
+                res.TaxPayerType = Constants.Entity;
             }
             else
             {
@@ -84,10 +85,9 @@ namespace MisaRo.Lib.Checkers
         /// <param name="tin"></param>
         private bool IsFollowCzechPatternIndi(string tin)
         {
-            bool validApbd = true;
+            bool validDate = true;
             IsFemale = false;
-            bool isValidRegEx = IsFollowPattern(tin, PatternIndi);
-            if (!isValidRegEx) return isValidRegEx;
+            if (!IsFollowPattern(tin, PatternIndi)) return false;
 
             int year = int.Parse(tin.Substring(0, 2));
             int month = int.Parse(tin.Substring(2, 2));
@@ -132,10 +132,10 @@ namespace MisaRo.Lib.Checkers
             }
             catch
             {
-                validApbd = false;
+                validDate = false;
             }
 
-            return validApbd;
+            return validDate;
         }
 
     }
